@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DestroFrigateDisable : MonoBehaviour {
+
+	public void Disable()
+	{
+		gameObject.SetActive(false);
+	}
+
+}
