@@ -29,7 +29,7 @@ public class BuyButton : MonoBehaviour {
 		DEPENDENCY2_NOT_SATISFIED
     }
 
-    private WeaponSelectController weaponSelectController;
+    private NewHangarController weaponSelectController;
     /// <summary>
     /// Starts as EQUIPPED, so a press before the first ChangeState does nothing.
     /// </summary>
@@ -37,7 +37,7 @@ public class BuyButton : MonoBehaviour {
 
     private void Awake()
     {
-        weaponSelectController = menuWeaponSelect.GetComponent<WeaponSelectController>();
+        weaponSelectController = menuWeaponSelect.GetComponent<NewHangarController>();
     }
 
     /// <summary>

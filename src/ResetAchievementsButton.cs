@@ -10,7 +10,7 @@ public class ResetAchievementsButton : MonoBehaviour {
 
     void OnPress(bool isPressed) {
         if (!isPressed) {
-            PersistentManager<AchievementController>.Instance.ResetAchievements();
+            PersistentManager<GameCenterController>.Instance.ResetAchievements();
             this.subMenu.SetActive(true);
             this.thisMenu.SetActive(false);
         }

@@ -5,7 +5,7 @@ public class TECompleteAchievement : TimelineEvent
 {
     public override void StartEvent(int actionId) {
         // The action id is taken as the AchievementId value.
-        PersistentManager<AchievementManager>.Instance.MarkCompleted((AchievementId)Enum.ToObject(typeof(AchievementId), actionId));
+        PersistentManager<GameCenterController>.Instance.CompleteAchievement(Enum.ToObject(typeof(AchievementId), actionId).ToString());
     }
 
     public override void EditorUpdate(int actionId, float localTime)

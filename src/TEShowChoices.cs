@@ -106,7 +106,7 @@ public class TEShowChoices : TimelineEvent
 		PersistentManager<GameStateManager>.Instance.TakeChoice(_activeChoice.choiceId);
 		if (!string.IsNullOrEmpty(_activeChoice.achievementId))
 		{
-			PersistentManager<AchievementController>.Instance.CompleteAchievement(_activeChoice.achievementId);
+			PersistentManager<GameCenterController>.Instance.CompleteAchievement(_activeChoice.achievementId);
 		}
 		_running = false;
 		foreach (ChoiceButton button in buttons)

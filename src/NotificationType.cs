@@ -1,0 +1,21 @@
+public enum NotificationType {
+	OnLevelLoad,
+	OnLevelStart,
+	OnLevelCompleted,
+	OnObjectiveFailed,
+	OnCheckpointRegistered,
+	OnCheckpointRestored,
+	OnGameResumed,
+	OnDifficultyChange,
+	OnQualityChange,
+	OnCameraChange,
+	OnBarrelRoll,
+	OnDeath,
+	OnPlayerAgony,
+	OnPlayerDeath,
+	OnTargetAquired,
+	OnTargetLost,
+	OnLockStart,
+	OnLockEnd,
+	OnLockCancelled
+}
