@@ -16,6 +16,8 @@ public class CheckpointManager : PersistentManager<CheckpointManager>, ISaveMana
 
 	private string _checkpointLevel;
 
+	private bool _restoring;
+
 	protected override void Initialize() {
 		DontDestroyOnLoad(gameObject);
 	}
@@ -25,6 +27,12 @@ public class CheckpointManager : PersistentManager<CheckpointManager>, ISaveMana
 	}
 
 	public void RegisterCheckpoint() {
+		// The timeline's restore fires the checkpoint's own entry again: the values kept are not
+		// overwritten, only the notification goes out.
+		if (_restoring) {
+			NotificationManager.Instance.SendNotification(NotificationType.OnCheckpointRegistered);
+			return;
+		}
 		_values.Clear();
 		foreach (ISavable savable in LiveSavables()) {
 			savable.Save(this);
@@ -34,9 +42,14 @@ public class CheckpointManager : PersistentManager<CheckpointManager>, ISaveMana
 	}
 
 	public void Restore() {
-		foreach (ISavable savable in LiveSavables()) {
-			savable.Restore(this);
+		_restoring = true;
+		LiveSavables();
+		// Objectives that the timeline's restore starts again register during this loop and are
+		// restored too.
+		for (int i = 0; i < _savables.Count; i++) {
+			_savables[i].Restore(this);
 		}
+		_restoring = false;
 		NotificationManager.Instance.SendNotification(NotificationType.OnCheckpointRestored);
 	}
 
@@ -65,7 +78,6 @@ public class CheckpointManager : PersistentManager<CheckpointManager>, ISaveMana
 	}
 
 	private void OnLevelWasLoaded(int level) {
-		_savables.Clear();
 		if (_checkpointLevel == Application.loadedLevelName) {
 			StartCoroutine(RestoreAfterStart());
 		} else {

@@ -180,6 +180,8 @@ public class ExhaustTail : Base
 			
 			_bufferedMesh.MarkDynamic();
 			_bufferedMesh.vertices = _vertices;
+
+			_meshFilter.sharedMesh = _bufferedMesh;
 		}
 	}
 

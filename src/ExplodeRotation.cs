@@ -74,13 +74,16 @@ public class ExplodeRotation : Base
 		
 		
 		_tweenVar = new TweenVar(0.25f * _speed, _speed, dur, easetype);
+		_tweenTime = 0f;
 	}
 	
 	void Update()
 	{
 		if(_running == true)
 		{
-			_tweenVar.Update(Time.deltaTime);
+			// TweenVar.Update takes the time since the agony began, not this frame's step.
+			_tweenTime += Time.deltaTime;
+			_tweenVar.Update(_tweenTime);
 			
 			Vector3 tilt = TransformCached.localRotation.eulerAngles;
 			// Mathf.Lerp clamps the ratio, so the pitch stays between 0 and maxPitch. For example,

@@ -44,7 +44,7 @@ public class GridButton : MonoBehaviour
 			}
 			else if (slideDirection == SlideDirection.DOWN)
 			{
-				_weaponSelectController.slidePagePrev();
+				_weaponSelectController.slidePageNext();
 			}
 		}
 	}

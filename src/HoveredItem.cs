@@ -31,6 +31,7 @@ public class HoveredItem : MonoBehaviour
 
             // This is where the buy button gets initialised.
             buyButton.Init();
+            _initialized = true;
         }
     }
 

@@ -37,7 +37,7 @@ public class LocalizationManager : PersistentManager<LocalizationManager> {
 	/// </summary>
 	public Language defaultLanguage = Language.en_US;
 
-	public List<Entry> entries;
+	public List<Entry> entries = new List<Entry>();
 
 	/// <summary>
 	/// An unknown code, or one with no text for the language, returns the code itself.

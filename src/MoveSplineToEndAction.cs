@@ -15,10 +15,11 @@ public class MoveSplineToEndAction : FsmStateAction
 
 	
 	/// <summary>
-	/// Finishes on entry without touching the follower.
+	/// Puts the follower on the end of its path; a follow still running ends there on its next step.
 	/// </summary>
 	public override void OnEnter()
 	{
+		splinePathFollowerToMove.MoveTo(splinePathFollowerToMove.splinePath.TotalTime);
 		Finish ();
 	}
 }

@@ -13,6 +13,10 @@ public class NewHangarController : MonoBehaviour {
 	/// </summary>
 	public HangarWeaponSlot[] slots;
 	public HoveredItem hoveredItem;
+	/// <summary>
+	/// The mobile buy button, where the hangar has one: its state follows the shown weapon.
+	/// </summary>
+	public BuyButton buyButton;
 
 	private WeaponSlot.SlotType _slotType;
 	private int _page;
@@ -103,6 +107,9 @@ public class NewHangarController : MonoBehaviour {
 		row.Refresh(_page);
 		row.SetOnHoverAt(_page);
 		hoveredItem.UpdateState(CurrentWeaponInMenu);
+		if (buyButton) {
+			buyButton.ChangeState();
+		}
 	}
 
 	private HangarWeaponSlot Row(WeaponSlot.SlotType slotType) {

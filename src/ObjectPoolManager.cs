@@ -3,14 +3,17 @@ using UnityEngine;
 
 /// <summary>
 /// Reuses instances of prefabs: DestroyPooled deactivates an instance and keeps it, CreatePooled
-/// activates a kept one (or instantiates a new one) at the given place. Without a pool in the scene
-/// both fall back to Instantiate and Destroy.
+/// activates a kept one (or instantiates a new one) at the given place; a kept one that was in play
+/// before gets Start again, as a new one would (shots and motors set their flight up there). Without a
+/// pool in the scene both fall back to Instantiate and Destroy.
 /// </summary>
 public class ObjectPoolManager : Manager<ObjectPoolManager> {
 
 	private Dictionary<GameObject, Stack<GameObject>> _pools = new Dictionary<GameObject, Stack<GameObject>>();
 
 	private Dictionary<GameObject, GameObject> _prefabOf = new Dictionary<GameObject, GameObject>();
+
+	private HashSet<GameObject> _played = new HashSet<GameObject>();
 
 	public static GameObject CreatePooled(GameObject prefab) {
 		return CreatePooled(prefab, prefab.transform.position, prefab.transform.rotation);
@@ -52,6 +55,7 @@ public class ObjectPoolManager : Manager<ObjectPoolManager> {
 			go.transform.position = position;
 			go.transform.rotation = rotation;
 			go.SetActive(true);
+			if (_played.Contains(go)) go.SendMessage("Start", SendMessageOptions.DontRequireReceiver);
 			return go;
 		}
 		return NewInstance(prefab, position, rotation);
@@ -60,6 +64,7 @@ public class ObjectPoolManager : Manager<ObjectPoolManager> {
 	private void Despawn(GameObject go) {
 		if (!go.activeSelf) return;
 		go.SetActive(false);
+		_played.Add(go);
 		PoolOf(_prefabOf[go]).Push(go);
 	}
 

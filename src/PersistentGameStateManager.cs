@@ -84,7 +84,6 @@ public class PersistentGameStateManager : PersistentManager<PersistentGameStateM
 	public void Save() {
 		// Writes the local prefs to disk before any cloud sync runs.
 		PlayerPrefs.Save();
-        PersistentManager<OptionsManager>.Instance.SetBool(OptionsManager.Option.B_ICLOUD, true);
 		if (PersistentManager<OptionsManager>.Instance.GetBool(OptionsManager.Option.B_ICLOUD)) {
 			CloudPrefs.Synchronize();
 			// Difficulty is one of the synced keys, so a sync can change it and the cached value
@@ -104,7 +103,7 @@ public class PersistentGameStateManager : PersistentManager<PersistentGameStateM
 		}
 	}
 
-	public void OnAplicationQuit() {
+	public void OnApplicationQuit() {
 		Save();
 	}
 
@@ -574,13 +573,13 @@ public class PersistentGameStateManager : PersistentManager<PersistentGameStateM
 		}
 
 		foreach (WeaponConfig.Definition weaponDefinition in GameStateManager.Instance.weaponConfiguration.weaponDefinition) {
-			CloudPrefs.RegisterInt(weaponDefinition.name + WEAPON_BOUGHT_SUFFIX, merger);
+			CloudPrefs.RegisterInt(weaponDefinition.WeapoinId + WEAPON_BOUGHT_SUFFIX, merger);
 		}
 		foreach (ChoiceConfig.Definition choiceDefinition in GameStateManager.Instance.choiceConfiguration.choiceDefinition) {
 			CloudPrefs.RegisterInt(CHOICE_PREFIX + choiceDefinition.choiceId, null);
 		}
 		foreach (AchievementConfig.Definition achievementDefinition in GameCenterController.Instance.achievementConfig.achievementConfig) {
-			CloudPrefs.RegisterInt(GameCenterController.Instance.achievementConfig.GetPlatformDependentId(achievementDefinition.id) + ACHIEVEMENT_PREFIX, merger);
+			CloudPrefs.RegisterInt(ACHIEVEMENT_PREFIX + GameCenterController.Instance.achievementConfig.GetPlatformDependentId(achievementDefinition.id), merger);
 		}
 	}
 	

@@ -25,7 +25,7 @@ public class QualityManager : PersistentManager<QualityManager>
 		// Keeps the first six characters at most, for example "iPhone".
 		_deviceType = _deviceID.Substring(0, Mathf.Min(6, _deviceID.Length));
 
-		QualitySettings.SetQualityLevel(Level == QualityLevel.ULTRA ? 0:1);
+		QualitySettings.SetQualityLevel(Level == QualityLevel.ULTRA ? 1:0);
 
 	}
 

@@ -17,7 +17,7 @@ public class SimpleBullet : Bullet
 	// Use this for initialization
 	protected override void Start ()
 	{
-		base.Awake ();
+		base.Start ();
 
 		// The lifetime countdown starts when Start runs.
 		_spawnTime = Time.time;

@@ -57,6 +57,7 @@ public class SpaceFog : MonoBehaviour {
 	protected void SetupParams() {
 		// The first entry that lists the current level wins. If none does, config[0] is used, so
 		// config must not be empty.
+		_currentParams = null;
 		foreach(Params p in config) {
 			if(p.levels.Contains(LevelManager.Instance.CurrentLevel)) {
 				_currentParams = p;

@@ -185,8 +185,8 @@ public class SplinePath : Base, IEnumerable<SplineNode> {
             if (!node.HasPrevious)
                 _firstNode = node;
 
-            node.CalculateRotations();
             node.splinePath = this;
+            node.CalculateRotations();
         }
 
         // Tangents are computed only after every node has its rotations and path reference set.

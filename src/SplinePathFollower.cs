@@ -97,8 +97,8 @@ public class SplinePathFollower : Base {
 
             yield return null;
         }
-        // Reached only when _shouldRun was cleared from outside; the break on a non-looping end
-        // skips this line, leaving _routineRunning true.
+        // Reached when _shouldRun was cleared from outside and after the break on a non-looping
+        // end, so a later FollowSpline starts a new routine.
         _routineRunning = false;
     }
 

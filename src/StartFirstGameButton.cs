@@ -8,8 +8,7 @@ public class StartFirstGameButton : MonoBehaviour {
     void OnPress(bool isDown) {
         if (isDown == false) {
             string levelToLoad = PersistentManager<LevelManager>.Instance.firstLevelName;
-            // Loads a fixed level name, not the firstLevelName read above.
-            PersistentManager<LevelManager>.Instance.LoadLevel("LV1_Opening");
+            PersistentManager<LevelManager>.Instance.LoadLevel(levelToLoad);
             PersistentManager<PersistentGameStateManager>.Instance.GameIsContinued = true;
         }
     }

@@ -17,7 +17,6 @@ public class StopGamePanel : MonoBehaviour
 	/// </summary>
 	public static event Handler GameStopped = delegate { };
 
-	private Holoville.HOTween.Tweener _tween;
 	private TweenVar _tweenVar;
 	private Sequence _sequence;
 	private float _elapsed;
@@ -89,10 +88,10 @@ public class StopGamePanel : MonoBehaviour
 
 	private void OnDisable()
 	{
-		if (_tween != null)
+		if (_sequence != null)
 		{
-			_tween.Pause();
-			_tween.Kill();
+			_sequence.Pause();
+			_sequence.Kill();
 		}
 	}
 

@@ -179,7 +179,6 @@ public class TEHUDVisibility : TimelineEvent
             }
         }
         _buttonsActive = true;
-        _pauseAllowed = true;
 
         _buttonsSteerSwitch.CheckUpdateAlignment();
     }

@@ -38,7 +38,9 @@ public class TEHotween : TimelineEvent
 	
 	public override void UpdateTo (int actionId, float localTime)
 	{
-		hotweenComponent.generatedTweeners[actionId].GoToAndPlay(localTime);
+		// Only places the tween: StartEvent plays it, so the Reset of a timeline start (UpdateTo at
+		// 0) leaves it paused until the timeline reaches it.
+		hotweenComponent.generatedTweeners[actionId].GoTo(localTime);
 	}
 	
 	public override float GetDuration (int actionId)

@@ -49,7 +49,7 @@ public class TEShowDialogue : TimelineEvent
 				// Lines ending before the current local time are skipped when starting
 				// mid-dialogue, with 0.25 s of tolerance; t still advances so later lines stay
 				// aligned.
-				if (!(t + 0.25f < _parent.LocalTime))
+				if (!(t + dialogue.GetDuration(d) + 0.25f < _parent.LocalTime))
 				{
 					_parent.dialogueLabel.text = _parent.GetDialogueText(d);
 					_parent.VOPlayer.PlayClip(dialogue.GetVO(d), false);

@@ -2,7 +2,7 @@ using Holoville.HOTween;
 using UnityEngine;
 
 /// <summary>
-/// Pauses the game when it appears and fades the level root out on the first tap.
+/// Pauses the game when it appears; the first tap resumes it and fades the level root out.
 /// </summary>
 public class TapToContinue : MonoBehaviour
 {
@@ -22,6 +22,7 @@ public class TapToContinue : MonoBehaviour
 		// Acts on release and ignores taps while a level is loading.
 		if (!isDown && !PersistentManager<LevelManager>.Instance.IsLevelLoading)
 		{
+			PersistentManager<GameStateManager>.Instance.Resume();
 			_fadeOut.Play();
 		}
 	}

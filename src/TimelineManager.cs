@@ -93,8 +93,9 @@ public class TimelineManager : Manager<TimelineManager>, ISavable
         }
 	    
 	    /// <summary>
-	    /// Going backwards rewinds _lastFired to the last entry at or before the new time without
-	    /// refiring anything; going forward fires every skipped entry in order.
+	    /// Going backwards rewinds _lastFired to the last entry before the new time without refiring
+	    /// anything, so an entry at that time fires again; going forward fires every skipped entry
+	    /// in order.
 	    /// </summary>
 	    public void SetTime( float time, bool force = false ) {
 	        if( confs == null || confs.Count < 1 ) {
@@ -104,7 +105,7 @@ public class TimelineManager : Manager<TimelineManager>, ISavable
 	        if( _time > time ) {
 	            _lastFired = -1;
 	            for( int i = 0; i < confs.Count; i++ ) {
-	                if( confs[ i ].startTime <= time ) {
+	                if( confs[ i ].startTime < time ) {
 	                    _lastFired = i;
 	                } else {
 	                    break;

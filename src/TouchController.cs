@@ -55,7 +55,6 @@ public class TouchController : InputController
 			_dpi = 160;
 
 		_dpi*=PersistentManager<ResolutionSetup>.Instance.ResolutionMultiplier;
-		_dpi*=PersistentManager<ResolutionSetup>.Instance.ResolutionMultiplier;
 		_invDpi = 1f/_dpi;
 
 		ReadUserSens();

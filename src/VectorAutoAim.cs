@@ -179,8 +179,9 @@ public class VectorAutoAim : AimController
 			if (isCurrent)
 			{
 				// The current target looks targetAngleBoost degrees closer, which keeps the choice
-				// from flickering between close candidates.
-				angle = Mathf.Clamp(angle - targetAngleBoost, 0, aimAngleNormal);
+				// from flickering between close candidates; past the cone of the difficulty it is
+				// still dropped.
+				angle = Mathf.Clamp(angle - targetAngleBoost, 0, _aimAngle);
 			}
 
 			// check if is the most suitable

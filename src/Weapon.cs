@@ -39,6 +39,18 @@ public abstract class Weapon : Base
 	{
 		base.Start();
 
+		// A weapon that no WeaponSlot armed (an enemy's) aims with the AimController and measures
+		// with the VelocityMeter of the ship carrying it.
+		AimController aimController = GetComponentInParent<AimController>();
+		if (_aimController == null && aimController)
+		{
+			AimController = aimController;
+		}
+		if (_velocityMeter == null)
+		{
+			VelocityMeter = GetComponentInParent<VelocityMeter>();
+		}
+
 		_state = State.READY;
 	}
 	

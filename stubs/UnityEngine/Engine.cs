@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's player loop, with Time, Application, Resources, Debug and the
 // script attributes. Not the engine: a host-side entry (Engine) that the example and the tests call to
 // build scenes and run frames, sending the engine's messages (Awake, OnEnable, Start, Update,
-// coroutines, LateUpdate, OnDisable, OnDestroy) by name through reflection, as Unity does.
+// coroutines, LateUpdate, the cameras' render messages, OnGUI, OnDisable, OnDestroy) by name through
+// reflection, as Unity does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -63,6 +64,11 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in Running())
                 foreach (Coroutine c in mb.coroutines.ToArray()) if (!mb.destroyed && mb.gameObject.activeInHierarchy) c.Step();
             foreach (MonoBehaviour mb in Running()) if (mb.started && Runs(mb)) Send(mb, "LateUpdate", null, false);
+            // Rendering (nothing drawn): each enabled camera in depth order tells its scripts, then OnGUI.
+            foreach (Camera cam in SceneObjects(typeof(Camera), false).Cast<Camera>().Where(c => c.enabled).OrderBy(c => c.depth).ToArray())
+                foreach (string m in new[] { "OnPreCull", "OnPreRender", "OnPostRender" })
+                    foreach (Component c in cam.gameObject.components.ToArray()) if (c is MonoBehaviour mb && Runs(mb)) Send(mb, m, null, false);
+            foreach (MonoBehaviour mb in Running()) if (mb.started && Runs(mb)) Send(mb, "OnGUI", null, false);
 
             atEndOfFrame = true;
             foreach (Coroutine c in endOfFrame.ToArray()) { endOfFrame.Remove(c); c.Step(); }

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's player platform: PlayerPrefs (kept in a text file), Screen,
-// SystemInfo, GUILayout, the Android Java bridge (no Android here: calls do nothing), the CrashLog
-// crash-report plug-in (records its settings) and the UnityEngine.UI namespace. Own code, written
-// from the game's calls.
+// SystemInfo, GUILayout, the Android Java bridge (no Android here: calls answer what the host set),
+// the CrashLog crash-report plug-in (records its settings) and the UnityEngine.UI namespace. Own
+// code, written from the game's calls.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -149,18 +149,26 @@ namespace UnityEngine
         static void ResetStatics() { _clicks.Clear(); }
     }
 
-    /// <summary>The Android Java bridge; there is no Java here, so calls do nothing and return default values.</summary>
+    /// <summary>The Android Java bridge; there is no Java here, so calls do nothing and return what
+    /// the host put in Answers for the field or method name (an Android device's values), else
+    /// default values.</summary>
     public class AndroidJavaObject : IDisposable
     {
+        /// <summary>Host side: the Java side's answers by field or method name.</summary>
+        public static readonly Dictionary<string, object> Answers = new Dictionary<string, object>();
+
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
         public string className { get; private set; }
         public void Call(string methodName, params object[] args) { }
-        public ReturnType Call<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
+        public ReturnType Call<ReturnType>(string methodName, params object[] args) { return Answer<ReturnType>(methodName); }
         public void CallStatic(string methodName, params object[] args) { }
-        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
-        public FieldType Get<FieldType>(string fieldName) { return default(FieldType); }
-        public FieldType GetStatic<FieldType>(string fieldName) { return default(FieldType); }
+        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return Answer<ReturnType>(methodName); }
+        public FieldType Get<FieldType>(string fieldName) { return Answer<FieldType>(fieldName); }
+        public FieldType GetStatic<FieldType>(string fieldName) { return Answer<FieldType>(fieldName); }
         public void Dispose() { }
+
+        static T Answer<T>(string name) { object v; return Answers.TryGetValue(name, out v) ? (T)v : default(T); }
+        static void ResetStatics() { Answers.Clear(); }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
