@@ -4,13 +4,11 @@ using UnityEngine;
 
 public class InterstitialRequester : MonoBehaviour
 {
-    /// <summary>Host-readable: how many interstitials were asked for, and when last (Time.unscaledTime).</summary>
+    /// <summary>Host-readable: how many interstitials were asked for.</summary>
     public int requestCount;
-    public float lastRequestTime = -1f;
 
     public void RequestPlayHavenContent()
     {
         requestCount++;
-        lastRequestTime = Time.unscaledTime;
     }
 }

@@ -10,7 +10,6 @@ using UnityEngine;
 public interface IMerger
 {
     int Merge(int local, int cloud);
-    float Merge(float local, float cloud);
     string Merge(string local, string cloud);
 }
 
@@ -18,7 +17,6 @@ public interface IMerger
 public class MaxMerger : IMerger
 {
     public int Merge(int local, int cloud) { return Math.Max(local, cloud); }
-    public float Merge(float local, float cloud) { return Math.Max(local, cloud); }
     public string Merge(string local, string cloud)
     {
         if (string.IsNullOrEmpty(local)) return cloud;
@@ -29,7 +27,7 @@ public class MaxMerger : IMerger
 
 public static class CloudPrefs
 {
-    enum Kind { Int, Float, String }
+    enum Kind { Int, String }
 
     /// <summary>Host-side: the cloud store, values as invariant-culture text. Kept across ResetStatics.</summary>
     public static readonly Dictionary<string, string> Cloud = new Dictionary<string, string>();
@@ -40,7 +38,6 @@ public static class CloudPrefs
 
     /// <summary>A null merger lets the local value win when both sides have one.</summary>
     public static void RegisterInt(string key, IMerger merger) { _keys[key] = (Kind.Int, merger); }
-    public static void RegisterFloat(string key, IMerger merger) { _keys[key] = (Kind.Float, merger); }
     public static void RegisterString(string key, IMerger merger) { _keys[key] = (Kind.String, merger); }
 
     /// <summary>Merges every registered key, writes the result to both PlayerPrefs and the cloud,
@@ -65,14 +62,6 @@ public static class CloudPrefs
                 int v = !hasCloud ? local : !hasLocal ? c : merger == null ? local : merger.Merge(local, c);
                 PlayerPrefs.SetInt(key, v);
                 result = v.ToString(inv);
-            }
-            else if (kind == Kind.Float)
-            {
-                float local = PlayerPrefs.GetFloat(key);
-                float c = hasCloud ? float.Parse(cloud, inv) : 0f;
-                float v = !hasCloud ? local : !hasLocal ? c : merger == null ? local : merger.Merge(local, c);
-                PlayerPrefs.SetFloat(key, v);
-                result = v.ToString("R", inv);
             }
             else
             {

@@ -67,8 +67,6 @@ namespace Holoville.HOTween.Core
             return isComplete;
         }
 
-        public bool GoToAndPlay(float p_time) { bool end = GoTo(p_time); Play(); return end; }
-
         /// <summary>One frame of the driver.</summary>
         internal void Step(float dt)
         {
@@ -118,12 +116,8 @@ namespace Holoville.HOTween.Core
                 case "Sine": return t => 1f - Mathf.Cos(t * Mathf.PI / 2f);
                 case "Quad": return t => t * t;
                 case "Cubic": return t => t * t * t;
-                case "Quart": return t => t * t * t * t;
-                case "Quint": return t => t * t * t * t * t;
                 case "Expo": return t => t <= 0f ? 0f : Mathf.Pow(2f, 10f * (t - 1f));
-                case "Circ": return t => 1f - Mathf.Sqrt(Mathf.Max(0f, 1f - t * t));
                 case "Back": return t => t * t * (2.70158f * t - 1.70158f);
-                case "Elastic": return t => t <= 0f || t >= 1f ? t : -Mathf.Pow(2f, 10f * (t - 1f)) * Mathf.Sin((t - 1.075f) * 2f * Mathf.PI / 0.3f);
                 default: return t => 1f - BounceOut(1f - t);
             }
         }
@@ -146,11 +140,9 @@ namespace Holoville.HOTween
     public enum EaseType
     {
         Linear,
-        EaseInSine, EaseOutSine, EaseInOutSine, EaseInQuad, EaseOutQuad, EaseInOutQuad,
-        EaseInCubic, EaseOutCubic, EaseInOutCubic, EaseInQuart, EaseOutQuart, EaseInOutQuart,
-        EaseInQuint, EaseOutQuint, EaseInOutQuint, EaseInExpo, EaseOutExpo, EaseInOutExpo,
-        EaseInCirc, EaseOutCirc, EaseInOutCirc, EaseInElastic, EaseOutElastic, EaseInOutElastic,
-        EaseInBack, EaseOutBack, EaseInOutBack, EaseInBounce, EaseOutBounce, EaseInOutBounce
+        EaseInSine, EaseOutSine, EaseInOutSine, EaseOutQuad,
+        EaseInCubic, EaseOutCubic, EaseOutExpo,
+        EaseInOutBack, EaseInOutBounce
     }
 
     public enum LoopType { Restart, Yoyo }
@@ -236,7 +228,6 @@ namespace Holoville.HOTween
 
         class Prop
         {
-            public string name;
             public Func<object> get;
             public Action<object> set;
             public Kind kind;
@@ -275,7 +266,7 @@ namespace Holoville.HOTween
         {
             if (target == null) return null;
             const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            var prop = new Prop { name = name };
+            var prop = new Prop();
             Type type = null;
             for (Type t = target.GetType(); t != null && type == null; t = t.BaseType)
             {

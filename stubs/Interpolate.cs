@@ -8,8 +8,7 @@ namespace Race
     {
         public enum EaseType
         {
-            Linear, EaseInQuad, EaseOutQuad, EaseInOutQuad, EaseInCubic, EaseOutCubic, EaseInOutCubic,
-            EaseInSine, EaseOutSine, EaseInOutSine
+            EaseInOutSine
         }
 
         /// <summary>Value at elapsedTime of a move from start by distance that lasts duration.</summary>
@@ -27,14 +26,6 @@ namespace Race
         {
             switch (type)
             {
-                case EaseType.EaseInQuad: return t => t * t;
-                case EaseType.EaseOutQuad: return t => t * (2f - t);
-                case EaseType.EaseInOutQuad: return t => t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
-                case EaseType.EaseInCubic: return t => t * t * t;
-                case EaseType.EaseOutCubic: return t => 1f - (1f - t) * (1f - t) * (1f - t);
-                case EaseType.EaseInOutCubic: return t => t < 0.5f ? 4f * t * t * t : 1f - 4f * (1f - t) * (1f - t) * (1f - t);
-                case EaseType.EaseInSine: return t => 1f - MathF.Cos(t * MathF.PI / 2f);
-                case EaseType.EaseOutSine: return t => MathF.Sin(t * MathF.PI / 2f);
                 case EaseType.EaseInOutSine: return t => (1f - MathF.Cos(t * MathF.PI)) / 2f;
                 default: return t => t;
             }

@@ -15,7 +15,6 @@ public class UIWidget : UIRect
     public override float alpha { get { return color.a; } set { Color c = color; c.a = value; color = c; } }
     public int width { get; set; } = 100;
     public int height { get; set; } = 100;
-    public int depth { get; set; }
 }
 
 public abstract class UIBasicSprite : UIWidget { }
@@ -23,7 +22,6 @@ public abstract class UIBasicSprite : UIWidget { }
 public class UISprite : UIBasicSprite
 {
     public string spriteName { get; set; }
-    public UIAtlas atlas { get; set; }
 }
 
 public class UITexture : UIBasicSprite { }
@@ -44,7 +42,7 @@ public class UIWidgetContainer : MonoBehaviour { }
 
 public class UIButtonColor : UIWidgetContainer
 {
-    public enum State { Normal, Hover, Pressed, Disabled }
+    public enum State { Normal, Hover }
     public Color defaultColor { get; set; } = Color.white;
     public State state { get; set; }
     public virtual void SetState(State state, bool instant) { this.state = state; }
@@ -122,16 +120,14 @@ public class UISlider : UIProgressBar { }
 
 public class UIPlaySound : MonoBehaviour
 {
-    /// <summary>Host-readable: how many times Play ran and when last (Time.unscaledTime).</summary>
+    /// <summary>Host-readable: how many times Play ran.</summary>
     public int playCount;
-    public float lastPlayTime = -1f;
-    public void Play() { playCount++; lastPlayTime = Time.unscaledTime; }
+    public void Play() { playCount++; }
 }
 
 public class UICamera : MonoBehaviour
 {
     static GameObject _selected;
-    public static GameObject hoveredObject;
 
     /// <summary>Changing it sends OnSelect(false) to the old object, then OnSelect(true) to the new one.</summary>
     public static GameObject selectedObject
@@ -147,7 +143,7 @@ public class UICamera : MonoBehaviour
         }
     }
 
-    static void ResetStatics() { _selected = null; hoveredObject = null; }
+    static void ResetStatics() { _selected = null; }
 }
 
 public class EventDelegate

@@ -11,15 +11,13 @@ namespace HutongGames.PlayMaker
 
     public sealed class ActionCategoryAttribute : Attribute
     {
-        public string Category { get; }
-        public ActionCategoryAttribute(string category) { Category = category; }
-        public ActionCategoryAttribute(ActionCategory category) { Category = category.ToString(); }
+        public ActionCategoryAttribute(string category) { }
+        public ActionCategoryAttribute(ActionCategory category) { }
     }
 
     public sealed class TooltipAttribute : Attribute
     {
-        public string Text { get; }
-        public TooltipAttribute(string text) { Text = text; }
+        public TooltipAttribute(string text) { }
     }
 
     public sealed class RequiredFieldAttribute : Attribute { }
@@ -28,14 +26,12 @@ namespace HutongGames.PlayMaker
 
     public sealed class UIHintAttribute : Attribute
     {
-        public UIHint Hint { get; }
-        public UIHintAttribute(UIHint hint) { Hint = hint; }
+        public UIHintAttribute(UIHint hint) { }
     }
 
     public sealed class CheckForComponentAttribute : Attribute
     {
-        public Type Type { get; }
-        public CheckForComponentAttribute(Type type) { Type = type; }
+        public CheckForComponentAttribute(Type type) { }
     }
 
     /// <summary>One step of a state. The FSM sets Fsm and Finished=false, calls OnEnter, then OnUpdate
@@ -45,7 +41,6 @@ namespace HutongGames.PlayMaker
         internal bool entered;
 
         public Fsm Fsm { get; internal set; }
-        public GameObject Owner { get { return Fsm?.GameObject; } }
         public bool Finished { get; internal set; }
 
         public virtual void Reset() { }
@@ -68,12 +63,10 @@ namespace HutongGames.PlayMaker
 
         public PlayMakerFSM Owner { get; }
         public GameObject GameObject { get { return Owner.gameObject; } }
-        public string ActiveStateName { get { return Owner.ActiveStateName; } }
 
         /// <summary>Takes the active state's transition (or a global one) for the event; an event with
         /// no transition, or a null event, does nothing.</summary>
         public void Event(FsmEvent fsmEvent) { if (fsmEvent != null) Owner.Handle(fsmEvent.Name); }
-        public void Event(string eventName) { Owner.Handle(eventName); }
 
         public GameObject GetOwnerDefaultTarget(FsmOwnerDefault ownerDefault)
         {
@@ -91,9 +84,7 @@ namespace HutongGames.PlayMaker
 
         public string Name { get; set; }
 
-        public static FsmEvent Finished { get { return new FsmEvent(FinishedName); } }
         public static bool IsNullOrEmpty(FsmEvent fsmEvent) { return fsmEvent == null || string.IsNullOrEmpty(fsmEvent.Name); }
-        public static FsmEvent GetFsmEvent(string name) { return new FsmEvent(name); }
         public static implicit operator FsmEvent(string name) { return name == null ? null : new FsmEvent(name); }
 
         public override string ToString() { return Name; }
@@ -104,7 +95,6 @@ namespace HutongGames.PlayMaker
     [Serializable]
     public abstract class FsmVariable<T>
     {
-        public string Name { get; set; }
         public T Value { get; set; }
         public override string ToString() { return Value == null ? "" : Value.ToString(); }
     }

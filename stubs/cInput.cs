@@ -43,7 +43,6 @@ public class cInput : MonoBehaviour
 
     /// <summary>An axis from one action: it reads 0..1, in the positive direction only.</summary>
     public static void SetAxis(string description, string action) { SetAxis(description, null, action, 3f, 3f, 0.001f); }
-    public static void SetAxis(string description, string negativeInput, string positiveInput) { SetAxis(description, negativeInput, positiveInput, 3f, 3f, 0.001f); }
     public static void SetAxis(string description, string negativeInput, string positiveInput, float sensitivity, float gravity)
     {
         SetAxis(description, negativeInput, positiveInput, sensitivity, gravity, 0.001f);

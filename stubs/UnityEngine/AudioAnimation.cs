@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's audio (AudioClip, AudioSource, AudioListener) and legacy animation
 // (Animation, AnimationState, AnimationClip) plus Animator parameters. Nothing is heard or animated:
 // playback positions follow the clock (real time for audio, game time for animation) from the
-// moment Play was called, so isPlaying and time behave as in the engine. Own code, written from the game's calls.
+// moment Play was called, so isPlaying behaves as in the engine. Own code, written from the game's calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,13 +11,12 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public int samples { get; private set; }
-        public int channels { get; private set; }
         public int frequency { get; private set; }
         public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
         }
 
         /// <summary>Host side: a clip of the given length in seconds.</summary>
@@ -35,13 +34,13 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
-        bool _playing, _paused;
-        float _start, _pausedAt, _oneShotUntil;   // real time; _start is when position 0 played
+        bool _playing;
+        float _start, _oneShotUntil;   // real time; _start is when position 0 played
         int _oneShots;
 
         static float Now { get { return Time.realtimeSinceStartup; } }
         float Length { get { return clip != null ? clip.length : 0f; } }
-        float Elapsed { get { return ((_paused ? _pausedAt : Now) - _start) * Mathf.Abs(pitch); } }
+        float Elapsed { get { return (Now - _start) * Mathf.Abs(pitch); } }
 
         /// <summary>How many PlayOneShot calls there were (host side, to check sounds).</summary>
         public int oneShotCount { get { return _oneShots; } }
@@ -50,23 +49,11 @@ namespace UnityEngine
         {
             get
             {
-                if (Now < _oneShotUntil && !_paused) return true;
-                if (!_playing || _paused || clip == null) return false;
+                if (Now < _oneShotUntil) return true;
+                if (!_playing || clip == null) return false;
                 if (!loop && Elapsed >= Length) _playing = false;
                 return _playing;
             }
-        }
-
-        /// <summary>Playback position in seconds.</summary>
-        public float time
-        {
-            get
-            {
-                if (!_playing || clip == null || Length <= 0f) return 0f;
-                float e = Mathf.Max(0f, Elapsed);
-                return loop ? e % Length : Mathf.Min(e, Length);
-            }
-            set { _start = (_paused ? _pausedAt : Now) - value / Mathf.Max(Mathf.Abs(pitch), 1e-6f); }
         }
 
         public void Play() { PlayDelayed(0f); }
@@ -75,25 +62,10 @@ namespace UnityEngine
         {
             if (clip == null) return;
             _playing = true;
-            _paused = false;
             _start = Now + delay;
         }
 
-        public void Stop() { _playing = _paused = false; _oneShotUntil = 0f; }
-
-        public void Pause()
-        {
-            if (_paused || !_playing) return;
-            _paused = true;
-            _pausedAt = Now;
-        }
-
-        public void UnPause()
-        {
-            if (!_paused) return;
-            _start += Now - _pausedAt;
-            _paused = false;
-        }
+        public void Stop() { _playing = false; _oneShotUntil = 0f; }
 
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 
@@ -111,11 +83,8 @@ namespace UnityEngine
     public sealed class AudioListener : Behaviour
     {
         public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
-        static void ResetStatics() { volume = 1f; pause = false; }
+        static void ResetStatics() { volume = 1f; }
     }
-
-    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
@@ -127,8 +96,6 @@ namespace UnityEngine
         public AnimationClip(string name, float length) { this.name = name; this.length = length; }
 
         public float length { get; private set; }
-        public float frameRate { get; set; } = 60f;
-        public WrapMode wrapMode { get; set; }
     }
 
     /// <summary>A clip's playback on one Animation: time runs with game time while it plays.</summary>
@@ -143,21 +110,14 @@ namespace UnityEngine
             this.owner = owner;
             this.clip = clip;
             this.name = name;
-            wrapMode = clip.wrapMode;
         }
 
         public AnimationClip clip { get; private set; }
         public string name { get; set; }
         public float length { get { return clip.length; } }
         public float weight { get; set; } = 1f;
-        public WrapMode wrapMode { get; set; }
         public int layer { get; set; }
 
-        public float speed
-        {
-            get { return _speed; }
-            set { float t = time; _speed = value; time = t; }
-        }
         float _speed = 1f;
 
         public bool enabled
@@ -172,23 +132,17 @@ namespace UnityEngine
             set { _time = value; _since = Time.time; }
         }
 
-        public float normalizedTime
-        {
-            get { return length > 0f ? time / length : 0f; }
-            set { time = value * length; }
-        }
-
         /// <summary>A clip that plays once stops and rewinds when it reaches its end.</summary>
         void Update()
         {
-            if (!_playing || wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever) return;
+            if (!_playing) return;
             float t = _time + (Time.time - _since) * _speed;
             if (t >= length || t < 0f) { _playing = false; _time = 0f; }
         }
 
         internal AnimationState CopyFor(int newOwner)
         {
-            return new AnimationState(newOwner, clip, name) { speed = _speed, wrapMode = wrapMode, weight = weight, layer = layer };
+            return new AnimationState(newOwner, clip, name) { weight = weight, layer = layer };
         }
     }
 
@@ -199,7 +153,6 @@ namespace UnityEngine
         /// <summary>The default clip, played by Play().</summary>
         public AnimationClip clip { get; set; }
         public bool playAutomatically { get; set; } = true;
-        public WrapMode wrapMode { get; set; }
 
         // A copy made by Instantiate shares the original's states; it gets its own on first use.
         List<AnimationState> States
@@ -217,7 +170,6 @@ namespace UnityEngine
         {
             RemoveClip(newName);
             var state = new AnimationState(GetInstanceID(), clip, newName);
-            if (state.wrapMode == WrapMode.Default) state.wrapMode = wrapMode;
             States.Add(state);
         }
 
@@ -231,8 +183,6 @@ namespace UnityEngine
         }
 
         public void RemoveClip(string clipName) { States.RemoveAll(s => s.name == clipName); }
-        public int GetClipCount() { return States.Count; }
-        public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s != null ? s.clip : null; }
 
         public bool isPlaying { get { return States.Exists(s => s.enabled); } }
         public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
@@ -258,8 +208,6 @@ namespace UnityEngine
         }
 
         public void Stop() { foreach (AnimationState s in States) { s.enabled = false; s.time = 0f; } }
-        public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0f; } }
-        public void Rewind() { foreach (AnimationState s in States) s.time = 0f; }
         public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
 
         /// <summary>Applies the current state to the object; there are no curves to apply here.</summary>

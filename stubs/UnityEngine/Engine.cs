@@ -47,8 +47,6 @@ namespace UnityEngine
         /// <summary>What Application.LoadLevel(name) builds after it has cleared the old scene.</summary>
         public static void AddLevel(string name, Action build) { _levels[name] = build; }
 
-        public static IEnumerable<string> Levels { get { return _levels.Keys; } }
-
         /// <summary>Runs one frame of deltaTime unscaled seconds.</summary>
         public static void Frame(float deltaTime = 1f / 60f)
         {
@@ -335,17 +333,6 @@ namespace UnityEngine
             if (result is IEnumerator routine) mb.StartCoroutine(routine);
         }
 
-        internal static IEnumerator InvokeLater(MonoBehaviour mb, string method, float time, float repeat)
-        {
-            yield return new WaitForSeconds(time);
-            Send(mb, method, null, false);
-            while (repeat > 0f)
-            {
-                yield return new WaitForSeconds(repeat);
-                Send(mb, method, null, false);
-            }
-        }
-
         internal static void Report(Exception e)
         {
             Errors.Add(e);
@@ -478,7 +465,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static float timeSinceLevelLoad { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
@@ -499,7 +485,7 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor, WebGLPlayer, tvOS }
+    public enum RuntimePlatform { WindowsPlayer, IPhonePlayer, Android }
 
     public sealed class Application
     {
@@ -507,17 +493,10 @@ namespace UnityEngine
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
         public static string loadedLevelName { get; internal set; } = "";
         public static int loadedLevel { get; internal set; }
-        public static bool isLoadingLevel { get { return Engine.levelToLoad != null; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
 
         /// <summary>At the end of the frame: the objects not kept by DontDestroyOnLoad go, the level
         /// that the host added under the name is built, and OnLevelWasLoaded goes out.</summary>
         public static void LoadLevel(string name) { Engine.levelToLoad = name; }
-
-        public static void LoadLevel(int index) { LoadLevel(Engine.Levels.ElementAt(index)); }
-
-        public static void Quit() { Engine.Quit(); }
 
         static void ResetStatics()
         {
@@ -562,29 +541,24 @@ namespace UnityEngine
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
         public static void LogException(Exception exception) { Console.Error.WriteLine(exception); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
         internal readonly Type[] types;
         public RequireComponent(Type requiredComponent) { types = new[] { requiredComponent }; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { types = new[] { requiredComponent, requiredComponent2 }; }
     }
 
     public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
     [AttributeUsage(AttributeTargets.Field)] public abstract class PropertyAttribute : Attribute { }
-    public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
+    public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } }
 
     public sealed class RangeAttribute : PropertyAttribute
     {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+        public RangeAttribute(float min, float max) { }
     }
 }

@@ -6,13 +6,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { VelocityChange = 2 }
 
     [Serializable]
     public struct LayerMask
     {
         [SerializeField] int m_Mask;
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
     }
@@ -80,48 +79,16 @@ namespace UnityEngine
         public Vector3 velocity { get; set; }
         /// <summary>Radians per second about the world axes.</summary>
         public Vector3 angularVelocity { get; set; }
-        public float mass { get; set; } = 1f;
         public bool isKinematic { get; set; }
         /// <summary>Off unless the game turns it on: a space game.</summary>
         public bool useGravity { get; set; }
-        Vector3 _force, _torque;   // continuous forces, applied over the next physics step
 
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            switch (mode)
-            {
-                case ForceMode.Force: _force += force / mass; break;
-                case ForceMode.Acceleration: _force += force; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
-        }
-
-        /// <summary>As AddForce, for the angular velocity; the mass stands in for the inertia.</summary>
-        public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
-
-        public void AddTorque(Vector3 torque, ForceMode mode)
-        {
-            switch (mode)
-            {
-                case ForceMode.Force: _torque += torque / mass; break;
-                case ForceMode.Acceleration: _torque += torque; break;
-                case ForceMode.Impulse: angularVelocity += torque / mass; break;
-                default: angularVelocity += torque; break;
-            }
-        }
+        public void AddForce(Vector3 force, ForceMode mode) { velocity += force; }
 
         internal void Step(float dt)
         {
-            if (isKinematic) { _force = _torque = Vector3.zero; return; }
-            velocity += (_force + (useGravity ? Physics.gravity : Vector3.zero)) * dt;
-            angularVelocity += _torque * dt;
-            _force = _torque = Vector3.zero;
+            if (isKinematic) return;
+            velocity += (useGravity ? Physics.gravity : Vector3.zero) * dt;
             Transform t = transform;
             t.position += velocity * dt;
             float angle = angularVelocity.magnitude * dt * Mathf.Rad2Deg;
@@ -134,8 +101,6 @@ namespace UnityEngine
         public ContactPoint(Vector3 point, Vector3 normal) : this() { this.point = point; this.normal = normal; }
         public Vector3 point { get; private set; }
         public Vector3 normal { get; private set; }
-        public Collider thisCollider { get; internal set; }
-        public Collider otherCollider { get; internal set; }
     }
 
     /// <summary>What OnCollisionEnter/Stay/Exit receive; the host can make one to send by hand.</summary>
@@ -152,13 +117,10 @@ namespace UnityEngine
         public ContactPoint[] contacts { get; private set; }
         public Vector3 relativeVelocity { get; private set; }
         public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public sealed class Physics
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
         public const int AllLayers = ~0;
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
@@ -173,14 +135,10 @@ namespace UnityEngine
             return list;
         }
 
-        public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, AllLayers); }
-
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
         {
             return Live(layerMask).FindAll(c => c.Distance(position) <= radius).ToArray();
         }
-
-        public static bool Linecast(Vector3 start, Vector3 end) { return Linecast(start, end, DefaultRaycastLayers); }
 
         /// <summary>Whether any collider on the mask lies across the segment from start to end.</summary>
         public static bool Linecast(Vector3 start, Vector3 end, int layerMask)
@@ -265,8 +223,8 @@ namespace UnityEngine
             Vector3 normal = (ba.center - bb.center).normalized;
             Vector3 va = a.attachedRigidbody != null ? a.attachedRigidbody.velocity : Vector3.zero;
             Vector3 vb = b.attachedRigidbody != null ? b.attachedRigidbody.velocity : Vector3.zero;
-            var ca = new ContactPoint(point, normal) { thisCollider = a, otherCollider = b };
-            var cb = new ContactPoint(point, -normal) { thisCollider = b, otherCollider = a };
+            var ca = new ContactPoint(point, normal);
+            var cb = new ContactPoint(point, -normal);
             Engine.SendToObject(a.gameObject, "OnCollision" + stage, new Collision(b, new[] { ca }, va - vb));
             Engine.SendToObject(b.gameObject, "OnCollision" + stage, new Collision(a, new[] { cb }, vb - va));
         }

@@ -108,16 +108,13 @@ namespace UnityEngine
 
         public static int GetInt(string key) { return Get(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-        public static float GetFloat(string key) { return Get(key, 0f); }
         public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
         public static string GetString(string key) { return Get(key, ""); }
-        public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
         public static bool HasKey(string key) { return key != null && Values.ContainsKey(key); }
         public static void DeleteKey(string key) { if (key != null) Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
 
         /// <summary>A restart: the values are read back from the file at the next use.</summary>
         static void ResetStatics() { _values = null; }
@@ -157,13 +154,8 @@ namespace UnityEngine
         /// <summary>Host side: the Java side's answers by field or method name.</summary>
         public static readonly Dictionary<string, object> Answers = new Dictionary<string, object>();
 
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
-        public string className { get; private set; }
-        public void Call(string methodName, params object[] args) { }
+        public AndroidJavaObject(string className, params object[] args) { }
         public ReturnType Call<ReturnType>(string methodName, params object[] args) { return Answer<ReturnType>(methodName); }
-        public void CallStatic(string methodName, params object[] args) { }
-        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return Answer<ReturnType>(methodName); }
-        public FieldType Get<FieldType>(string fieldName) { return Answer<FieldType>(fieldName); }
         public FieldType GetStatic<FieldType>(string fieldName) { return Answer<FieldType>(fieldName); }
         public void Dispose() { }
 
@@ -179,23 +171,10 @@ namespace UnityEngine
 
 namespace UnityEngine.CrashLog
 {
-    /// <summary>The crash-report service: nothing is sent; Init records its arguments.</summary>
+    /// <summary>The crash-report service: nothing is sent.</summary>
     public static class CrashReporting
     {
-        public static bool initialized { get; private set; }
-        public static string appId { get; private set; }
-        public static string version { get; private set; }
-        public static string userId { get; private set; }
-
-        public static void Init(string appId, string version, string userId)
-        {
-            CrashReporting.appId = appId;
-            CrashReporting.version = version;
-            CrashReporting.userId = userId;
-            initialized = true;
-        }
-
-        static void ResetStatics() { initialized = false; appId = version = userId = null; }
+        public static void Init(string appId, string version, string userId) { }
     }
 }
 

@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public float depth { get; set; }
 
         /// <summary>The first enabled camera on an active object tagged "MainCamera".</summary>
@@ -77,12 +76,6 @@ namespace UnityEngine
             set { sharedMaterial = value; _instancedBy = GetInstanceID(); }
         }
 
-        public Material[] materials
-        {
-            get { Instance(); return sharedMaterials; }
-            set { sharedMaterials = value; _instancedBy = GetInstanceID(); }
-        }
-
         void Instance()
         {
             if (_instancedBy == GetInstanceID()) return;
@@ -144,9 +137,7 @@ namespace UnityEngine
 
         // Arrays are copied in and out, as the engine does.
         public Vector3[] vertices { get { return (Vector3[])_vertices.Clone(); } set { _vertices = Copy(value); } }
-        public Vector3[] normals { get { return (Vector3[])_normals.Clone(); } set { _normals = Copy(value); } }
         public Vector2[] uv { get { return (Vector2[])_uv.Clone(); } set { _uv = Copy(value); } }
-        public Color[] colors { get { return (Color[])_colors.Clone(); } set { _colors = Copy(value); } }
         public int vertexCount { get { return _vertices.Length; } }
         public Bounds bounds { get { return _bounds; } set { _bounds = value; } }
 
@@ -171,13 +162,6 @@ namespace UnityEngine
         }
 
         public int[] GetTriangles(int submesh) { return (int[])_subMeshes[submesh].Clone(); }
-
-        public void SetTriangles(int[] triangles, int submesh)
-        {
-            if (submesh >= _subMeshes.Count) subMeshCount = submesh + 1;
-            _subMeshes[submesh] = Check(triangles);
-            RecalculateBounds();
-        }
 
         int[] Check(int[] t)
         {
@@ -221,8 +205,6 @@ namespace UnityEngine
 
         public void CombineMeshes(CombineInstance[] combine) { CombineMeshes(combine, true, true); }
 
-        public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes) { CombineMeshes(combine, mergeSubMeshes, true); }
-
         /// <summary>Replaces this mesh with the instances' vertices (through their matrices if
         /// useMatrices) and the triangles of their subMeshIndex, in one submesh or one per instance.</summary>
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
@@ -259,18 +241,12 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        internal static int anisoForcedMin = -1, anisoGlobalMax = -1;
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
-
-        public static void SetGlobalAnisotropicFilteringLimits(int forcedMin, int globalMax) { anisoForcedMin = forcedMin; anisoGlobalMax = globalMax; }
-
-        static void ResetStatics() { anisoForcedMin = anisoGlobalMax = -1; }
+        public static void SetGlobalAnisotropicFilteringLimits(int forcedMin, int globalMax) { }
     }
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
     }
 
     public class Material : Object
@@ -294,16 +270,10 @@ namespace UnityEngine
             if (i >= 0) _props[i] = new KeyValuePair<string, object>(p, v); else _props.Add(new KeyValuePair<string, object>(p, v));
         }
 
-        public bool HasProperty(string propertyName) { return _props.Exists(kv => kv.Key == propertyName); }
         public Texture GetTexture(string propertyName) { return Get(propertyName) as Texture; }
         public void SetTexture(string propertyName, Texture texture) { Set(propertyName, texture); }
-        public Color GetColor(string propertyName) { object v = Get(propertyName); return v is Color c ? c : Color.white; }
-        public void SetColor(string propertyName, Color color) { Set(propertyName, color); }
-        public float GetFloat(string propertyName) { object v = Get(propertyName); return v is float f ? f : 0f; }
-        public void SetFloat(string propertyName, float value) { Set(propertyName, value); }
 
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Vector2 mainTextureOffset { get { object v = Get("_MainTex offset"); return v is Vector2 o ? o : Vector2.zero; } set { Set("_MainTex offset", value); } }
         public Vector2 mainTextureScale { get { object v = Get("_MainTex scale"); return v is Vector2 s ? s : Vector2.one; } set { Set("_MainTex scale", value); } }
     }
@@ -317,15 +287,12 @@ namespace UnityEngine
     public sealed class Light : Behaviour
     {
         public float intensity { get; set; } = 1f;
-        public Color color { get; set; } = Color.white;
-        public float range { get; set; } = 10f;
     }
 
     public sealed class LensFlare : Behaviour
     {
         public float brightness { get; set; } = 1f;
         public float fadeSpeed { get; set; } = 3f;
-        public Color color { get; set; } = Color.white;
     }
 
     public sealed class GL
@@ -355,17 +322,14 @@ namespace UnityEngine
         public float emissionRate { get; set; } = 10f;
         public bool enableEmission { get; set; } = true;
         public bool playOnAwake { get; set; } = true;
-        public bool loop { get; set; } = true;
         public Color startColor { get; set; } = Color.white;
         public float startLifetime { get; set; } = 5f;
         public float startSize { get; set; } = 1f;
         public float startSpeed { get; set; } = 5f;
-        bool _playing, _paused;
+        bool _playing;
         int _count;
 
-        public bool isPlaying { get { return _playing && !_paused; } }
-        public bool isPaused { get { return _paused; } }
-        public bool isStopped { get { return !_playing; } }
+        public bool isPlaying { get { return _playing; } }
         public int particleCount { get { return _count; } }
 
         void Awake() { if (playOnAwake) Play(false); }
@@ -376,11 +340,9 @@ namespace UnityEngine
         }
 
         public void Play() { Play(true); }
-        public void Play(bool withChildren) { foreach (ParticleSystem p in Systems(withChildren)) { p._playing = true; p._paused = false; } }
+        public void Play(bool withChildren) { foreach (ParticleSystem p in Systems(withChildren)) { p._playing = true; } }
         public void Stop() { Stop(true); }
-        public void Stop(bool withChildren) { foreach (ParticleSystem p in Systems(withChildren)) { p._playing = false; p._paused = false; } }
-        public void Pause() { Pause(true); }
-        public void Pause(bool withChildren) { foreach (ParticleSystem p in Systems(withChildren)) if (p._playing) p._paused = true; }
+        public void Stop(bool withChildren) { foreach (ParticleSystem p in Systems(withChildren)) { p._playing = false; } }
         public void Clear() { Clear(true); }
         public void Clear(bool withChildren) { foreach (ParticleSystem p in Systems(withChildren)) p._count = 0; }
         public void Emit(int count) { if (count > 0) _count += count; }
@@ -391,7 +353,6 @@ namespace UnityEngine
     public sealed class ParticleEmitter : Component
     {
         public bool emit { get; set; } = true;
-        public bool enabled { get; set; } = true;
         public float minSize { get; set; } = 0.1f;
         public float maxSize { get; set; } = 0.1f;
         public float minEnergy { get; set; } = 3f;
@@ -399,9 +360,6 @@ namespace UnityEngine
         Particle[] _particles = new Particle[0];
 
         public Particle[] particles { get { return (Particle[])_particles.Clone(); } set { _particles = value == null ? new Particle[0] : (Particle[])value.Clone(); } }
-        public int particleCount { get { return _particles.Length; } }
-
-        public void Emit() { Emit(1); }
 
         public void Emit(int count)
         {
@@ -414,20 +372,15 @@ namespace UnityEngine
             }
             _particles = list.ToArray();
         }
-
-        public void ClearParticles() { _particles = new Particle[0]; }
     }
 
     public struct Particle
     {
         public Vector3 position { get; set; }
-        public Vector3 velocity { get; set; }
         public Color color { get; set; }
         public float energy { get; set; }
         public float startEnergy { get; set; }
         public float size { get; set; }
-        public float rotation { get; set; }
-        public float angularVelocity { get; set; }
     }
 
     /// <summary>Editor drawing: nothing is drawn; the colour is kept.</summary>
@@ -436,8 +389,6 @@ namespace UnityEngine
         public static Color color { get; set; } = Color.white;
         public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
         static void ResetStatics() { color = Color.white; }
     }
 }
