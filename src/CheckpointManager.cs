@@ -34,7 +34,8 @@ public class CheckpointManager : PersistentManager<CheckpointManager>, ISaveMana
 			return;
 		}
 		_values.Clear();
-		foreach (ISavable savable in LiveSavables()) {
+		DropDestroyed();
+		foreach (ISavable savable in _savables.ToArray()) {
 			savable.Save(this);
 		}
 		_checkpointLevel = Application.loadedLevelName;
@@ -43,7 +44,7 @@ public class CheckpointManager : PersistentManager<CheckpointManager>, ISaveMana
 
 	public void Restore() {
 		_restoring = true;
-		LiveSavables();
+		DropDestroyed();
 		// Objectives that the timeline's restore starts again register during this loop and are
 		// restored too.
 		for (int i = 0; i < _savables.Count; i++) {
@@ -72,9 +73,8 @@ public class CheckpointManager : PersistentManager<CheckpointManager>, ISaveMana
 	}
 	#endregion
 
-	private List<ISavable> LiveSavables() {
+	private void DropDestroyed() {
 		_savables.RemoveAll(s => !(s as Object));
-		return new List<ISavable>(_savables);
 	}
 
 	private void OnLevelWasLoaded(int level) {

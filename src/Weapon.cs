@@ -41,10 +41,13 @@ public abstract class Weapon : Base
 
 		// A weapon that no WeaponSlot armed (an enemy's) aims with the AimController and measures
 		// with the VelocityMeter of the ship carrying it.
-		AimController aimController = GetComponentInParent<AimController>();
-		if (_aimController == null && aimController)
+		if (_aimController == null)
 		{
-			AimController = aimController;
+			AimController aimController = GetComponentInParent<AimController>();
+			if (aimController)
+			{
+				AimController = aimController;
+			}
 		}
 		if (_velocityMeter == null)
 		{

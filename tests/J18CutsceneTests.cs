@@ -10,11 +10,7 @@ static class Cue
     {
         if (!Object.FindObjectOfType<NotificationManager>())
             new GameObject("Managers", typeof(CheckpointManager), typeof(NotificationManager));
-        var tm = Add<TimelineManager>("Timeline");
-        tm.subTimelines = new List<TimelineManager.Timeline>();
-        tm.timelineConf = new List<TimelineManager.TimelineConf>();
-        foreach (var e in entries) tm.timelineConf.Add(new TimelineManager.TimelineConf(e.te, e.at, e.action, 0));
-        return tm;
+        return Scene9.Timeline(entries);
     }
 
     public static T Add<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
