@@ -102,7 +102,7 @@ namespace Holoville.HOTween.Core
         {
             if (type == EaseType.Linear) return t;
             string name = type.ToString();
-            Func<float, float> ein = EaseIn(name.Substring(name.StartsWith("EaseInOut") ? 9 : 6));
+            Func<float, float> ein = EaseIn(name.Substring(name.StartsWith("EaseInOut") ? 9 : name.StartsWith("EaseOut") ? 7 : 6));
             if (name.StartsWith("EaseInOut")) return t < 0.5f ? ein(2f * t) * 0.5f : 1f - ein(2f - 2f * t) * 0.5f;
             if (name.StartsWith("EaseOut")) return 1f - ein(1f - t);
             return ein(t);

@@ -62,6 +62,11 @@ public class UIButton : UIButtonColor
             if (sprite != null && state == State.Normal) sprite.spriteName = value;
         }
     }
+
+    /// <summary>Run when the button is clicked (NGUI's OnClick: a press and release on it).</summary>
+    public List<EventDelegate> onClick = new List<EventDelegate>();
+
+    void OnClick() { if (enabled) EventDelegate.Execute(onClick); }
 }
 
 public class UIToggle : UIWidgetContainer
@@ -84,6 +89,9 @@ public class UIToggle : UIWidgetContainer
             current = previous;
         }
     }
+
+    /// <summary>A click flips the value.</summary>
+    void OnClick() { if (enabled) value = !value; }
 
     [System.Obsolete("Use 'value' instead")]
     public bool isChecked { get { return value; } set { this.value = value; } }

@@ -31,6 +31,7 @@ public class J03LevelLoadingTests
 			var toMenu = I4.Add<LoadLevelButton>("ToMenu");
 			toMenu.levelToLoad = "Menu";
 			toMenu.confirmationBox = I4.Go("Box", null, false).AddComponent<GenericConfirmationBox>();
+			EventDelegate.Add(I4.Add<UIButton>("Yes", toMenu.confirmationBox.transform).onClick, toMenu.confirmationBox.Confirm);
 		});
 		Engine.AddLevel("Menu", () => {
 			var strip = I4.Strip();
@@ -70,7 +71,7 @@ public class J03LevelLoadingTests
 		var toMenu = Find<LoadLevelButton>();
 		Assert.Equal("LV2", Load(toMenu));
 		Assert.True(toMenu.confirmationBox.gameObject.activeSelf);
-		toMenu.confirmationBox.Confirm();
+		GameObject.Find("Yes").SendMessage("OnClick");
 		Engine.Frame();
 		Assert.Equal("Menu", Application.loadedLevelName);
 

@@ -39,8 +39,8 @@ public class J06OptionsTests
 		Assert.Equal(new Vector3(12f, -3f, 0f), sensitivity.thumb.localPosition);
 		I4.Options.SetBool(Option.B_LEFT_HAND_STEER, true);
 		Assert.True(leftHand.value);
-		dialogues.value = false;
-		leftHand.value = false;
+		dialogues.gameObject.SendMessage("OnClick");
+		leftHand.gameObject.SendMessage("OnClick");
 		Assert.Equal(new[] { "F_SENSITIVTY", "B_DIALOGUES=False", "B_LEFT_HAND_STEER=False" }, heard.FindAll(h => !h.EndsWith("True")));
 		Assert.Contains("BUTTON_HAND", PersistentManager<AnalyticsManager>.Instance.LoggedEvents);
 		Assert.Equal(0, PlayerPrefs.GetInt("B_DIALOGUES", 1));
@@ -50,6 +50,8 @@ public class J06OptionsTests
 		I4.Boot(Options);
 		Assert.False(dialogues.value || leftHand.value);
 		Assert.Equal(.8f, sensitivity.value, 4);
+		dialogues.gameObject.SendMessage("OnClick");
+		Assert.Equal(1, PlayerPrefs.GetInt("B_DIALOGUES", 0));
 		Assert.Empty(Engine.Errors);
 	}
 
