@@ -56,6 +56,7 @@ public static class FirstScene
             gameCenter.socialManager = social;
             managers.AddComponent<PersistentGameStateManager>();
             managers.AddComponent<UserManager>();
+            managers.AddComponent<QualityManager>();
 
             var background = new GameObject("Background").AddComponent<UITexture>();
             new GameObject("Boot").AddComponent<FabricInitializer>().background = background;

@@ -10,7 +10,7 @@ public class ExplosionLightCurve : MonoBehaviour
 	private float _startTime;
 	private float _time = 0f;
 	
-	void Start()
+	void Awake()
 	{
 		_light = GetComponent<Light>();
 		_start = _light.intensity;

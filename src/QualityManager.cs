@@ -25,6 +25,12 @@ public class QualityManager : PersistentManager<QualityManager>
 		// Keeps the first six characters at most, for example "iPhone".
 		_deviceType = _deviceID.Substring(0, Mathf.Min(6, _deviceID.Length));
 
+		// A new player gets ULTRA on desktop, MED on phones and tablets.
+		if (Level == QualityLevel.NONE)
+		{
+			Level = Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer ? QualityLevel.MED : QualityLevel.ULTRA;
+		}
+
 		QualitySettings.SetQualityLevel(Level == QualityLevel.ULTRA ? 1:0);
 
 	}

@@ -88,7 +88,7 @@ public class SoundPlayer : Base {
 	}
 
 	private static AudioClip RandomClip(AudioClip[] clips) {
-		return clips[Random.Range(0, clips.Length)];
+		return clips.Length == 0 ? null : clips[Random.Range(0, clips.Length)];
 	}
 
 	private IEnumerator Fade(AudioClip clip, float half) {

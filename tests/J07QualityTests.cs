@@ -25,7 +25,6 @@ public class J07QualityTests
     {
         Issue5.Level("LV1", () =>
         {
-            new GameObject("Quality").AddComponent<QualityManager>();
             var cam = new GameObject("Wagon") { tag = wagon ? "CameraWagon" : "Untagged" };
             cam.AddComponent<Camera>();
             _bloom = cam.AddComponent<FastBloom>();
@@ -51,27 +50,28 @@ public class J07QualityTests
     bool UltraHull { get { return _hull.sharedMaterials[0] == Resources.Load<Material>("Materials/UltraMaterials/Hull"); } }
 
     [Fact]
-    public void StoredQualityIsAppliedAnnouncedAndKeptAcrossARestart()
+    public void ANewDesktopPlayerGetsUltraAndTheStoredQualityIsAppliedAnnouncedAndKeptAcrossARestart()
     {
         Fresh.Start();
         Scene();
-        Assert.True(_low.activeSelf && !_ultra.activeSelf && !_sparks.activeSelf);
-
-        QualityManager.Level = Q.ULTRA;
         Assert.Equal((int)Q.ULTRA, PlayerPrefs.GetInt(PersistentGameStateManager.FX_QUALITY));
-        Assert.Equal(1, QualitySettings.GetQualityLevel());
-        Assert.True(!_low.activeSelf && _ultra.activeSelf && _sparks.activeSelf);
-        Assert.False(UltraHull);
-
-        Engine.Quit();
-        Engine.Reset();
-        Scene();
         Assert.Equal(1, QualitySettings.GetQualityLevel());
         Assert.True(UltraHull && _bloom.enabled);
         Assert.True(!_low.activeSelf && _ultra.activeSelf && _sparks.activeSelf);
 
         QualityManager.Level = Q.LOW;
+        Assert.Equal((int)Q.LOW, PlayerPrefs.GetInt(PersistentGameStateManager.FX_QUALITY));
         Assert.Equal(0, QualitySettings.GetQualityLevel());
+        Assert.True(_low.activeSelf && !_ultra.activeSelf && !_sparks.activeSelf);
+        Assert.True(UltraHull);
+
+        Engine.Quit();
+        Engine.Reset();
+        Application.platform = RuntimePlatform.Android;
+        Scene();
+        Assert.Equal(Q.LOW, QualityManager.Level);
+        Assert.Equal(0, QualitySettings.GetQualityLevel());
+        Assert.False(UltraHull || _bloom.enabled);
         Assert.True(_low.activeSelf && !_ultra.activeSelf && !_sparks.activeSelf);
         Assert.Empty(Engine.Errors);
     }
@@ -79,10 +79,12 @@ public class J07QualityTests
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
-    public void ForcedUltraSwapsListedMaterialsOnlyWithACameraWagonAndNoEffects(bool wagon)
+    public void ForcedUltraOnANewMobilePlayersMedSwapsListedMaterialsOnlyWithACameraWagonAndNoEffects(bool wagon)
     {
         Fresh.Start();
+        Application.platform = RuntimePlatform.Android;
         Scene(wagon, forceUltra: true);
+        Assert.Equal(Q.MED, QualityManager.Level);
         Assert.Equal(wagon, UltraHull);
         Assert.Equal("Glass", _hull.sharedMaterials[1].name);
         Assert.Equal(!wagon, _bloom.enabled);

@@ -44,6 +44,13 @@ public class J10WeaponTests
 		Engine.Run(1f);
 		Assert.Equal(60f, Hp(enemy));
 		Assert.Equal(4, weapon.GetComponent<AudioSource>().oneShotCount);
+
+		weapon.GetComponent<SoundPlayer>().sounds = new AudioClip[0];
+		weapon.Shoot();
+		Engine.Run(1.1f);
+		weapon.StopShooting();
+		Engine.Run(1f);
+		Assert.Equal(20f, Hp(enemy));
 		Assert.Empty(Engine.Errors);
 	}
 

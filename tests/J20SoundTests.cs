@@ -32,7 +32,8 @@ public class J20SoundTests
             (sparks = Cue.Add<ParticleSystem>("Sparks")).playOnAwake = false;
             var burst = sparks.gameObject.AddComponent<TEPlayParticle>();
             burst.burstCount = 30;
-            Cue.Timeline((fade, 0.5f, 0), (cue, 0.5f, 0), (burst, 1f, (int)TEPlayParticle.Action.BURST));
+            var silent = Cue.Add<TEPlaySound>("NoSounds");
+            Cue.Timeline((fade, 0.5f, 0), (cue, 0.5f, 0), (silent, 0.6f, 0), (burst, 1f, (int)TEPlayParticle.Action.BURST));
         });
         music.PlayLoop(calm);
         music.Audio.mute = true;

@@ -39,23 +39,25 @@ public class J29ParticleTests
 	}
 
 	[Fact]
-	public void ExplosionLightFollowsItsCurveAndRestartsOnEnable()
+	public void ExplosionLightFollowsItsCurveAndRestartsWhenThePoolReusesIt()
 	{
 		Fresh.Start();
-		Light light = null;
+		GameObject flash = null;
 		Engine.BuildScene(() => {
-			light = I10.Add<Light>("Flash");
-			light.intensity = 2;
-			var curve = light.gameObject.AddComponent<ExplosionLightCurve>();
+			I10.Add<ObjectPoolManager>("Pool");
+			flash = Engine.Prefab("Flash");
+			flash.AddComponent<Light>().intensity = 2;
+			var curve = flash.AddComponent<ExplosionLightCurve>();
 			curve.pulseCurve = AnimationCurve.Linear(0, 1, 1, 0);
 			curve.duration = 1;
 		});
+		var light = ObjectPoolManager.CreatePooled(flash).GetComponent<Light>();
 		Engine.Run(0.5f);
 		Assert.Equal(1f, light.intensity, 1);
 		Engine.Run(1f);
 		Assert.Equal(0f, light.intensity, 3);
-		light.gameObject.SetActive(false);
-		light.gameObject.SetActive(true);
+		ObjectPoolManager.DestroyPooled(light.gameObject);
+		Assert.Same(light, ObjectPoolManager.CreatePooled(flash).GetComponent<Light>());
 		Engine.Frame();
 		Assert.Equal(2f, light.intensity, 1);
 	}
