@@ -38,6 +38,8 @@ public class ActivateFlare : MonoBehaviour
     {
         if(flare)
         {
+            // Stops a fade still running, so it does not switch the flare off again.
+            _disableTween.Pause();
             flare.brightness = _brightness;
             flare.enabled = true;
         }

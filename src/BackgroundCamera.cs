@@ -15,6 +15,14 @@ public class BackgroundCamera : MonoBehaviour
         NotificationManager.Instance.AddListener(OnCameraChange, NotificationType.OnCameraChange);
 	}
 
+    void OnDestroy()
+    {
+        if(NotificationManager.HasInstance)
+        {
+            NotificationManager.Instance.RemoveListener(OnCameraChange);
+        }
+    }
+
     protected void Init()
     {
         _transform = transform;

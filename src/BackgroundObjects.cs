@@ -14,6 +14,14 @@ public class BackgroundObjects : MonoBehaviour
         NotificationManager.Instance.AddListener(OnCameraChange, NotificationType.OnCameraChange);
     }
 
+    void OnDestroy()
+    {
+        if(NotificationManager.HasInstance)
+        {
+            NotificationManager.Instance.RemoveListener(OnCameraChange);
+        }
+    }
+
     void OnCameraChange(Notification note)
     {
         _cameraTransform = ((GameObject)note.UserInfo).transform;

@@ -189,8 +189,9 @@ public class ExhaustEmitter : Base
 			// the first sampling pass already has two points to interpolate between.
 			Point p = new Point();
 			p.position = tailTransform.position + tailTransform.forward * ExhaustSpeed(parameter.exhaustSpeed) * parameter.time * parameter.segmentCount;
-			p.lineDirection = tailTransform.forward;
-			p.velocityDirection = tailTransform.forward;
+			p.position = isLocal == true ? _transform.InverseTransformPoint(p.position) : p.position;
+			p.lineDirection = isLocal == true ? _transform.InverseTransformDirection(tailTransform.forward) : tailTransform.forward;
+			p.velocityDirection = p.lineDirection;
 			
 			_tailsPoints[i].Enqueue(p);
 
@@ -236,6 +237,8 @@ public class ExhaustEmitter : Base
 		{
 			NotificationManager.Instance.RemoveListeners(OnCameraChange, OnCheckpointRestored);
 		}
+		Destroy(_meshA);
+		Destroy(_meshB);
 	}
 	
 	void OnCameraChange(Notification note)
@@ -253,7 +256,9 @@ public class ExhaustEmitter : Base
 	
 	void OnEnable()
 	{
-		// The loop ends once the component is disabled, and each OnEnable starts a new one.
+		// The loop ends once the component is disabled, and each OnEnable stops a loop that has not
+		// seen that yet and starts a new one.
+		StopAllCoroutines();
 		StartCoroutine(UpdateRoutine());
 	}
 	

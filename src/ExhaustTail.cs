@@ -131,6 +131,8 @@ public class ExhaustTail : Base
 		{
 			NotificationManager.Instance.RemoveListeners(OnLevelStart, OnCameraChange);
 		}
+		Destroy(_meshA);
+		Destroy(_meshB);
 	}
 	
 	void OnLevelStart(Notification note)
@@ -160,7 +162,7 @@ public class ExhaustTail : Base
 		_meshA.RecalculateBounds(); 
 		_meshB.RecalculateBounds();
 		
-		Bounds bounds = _meshFilter.mesh.bounds;
+		Bounds bounds = _meshFilter.sharedMesh.bounds;
 		bounds.center = Vector3.zero;
 		bounds.extents *= 2f;
 		_meshA.bounds = bounds;

@@ -17,8 +17,10 @@ public class QualityManager : PersistentManager<QualityManager>
 		ULTRA = 4
 	}
 
-	void Awake () 
+	protected override void Awake () 
 	{ 
+		base.Awake();
+
 		// Commas become dots, so the model "iPhone10,3" is compared as "iPhone10.3".
 		_deviceID = SystemInfo.deviceModel.Replace (",", ".");
 

@@ -53,7 +53,7 @@ public class UltraGraphicsManager : MonoBehaviour
     }
 
     void OnDestroy() {
-        NotificationManager.Instance.RemoveListener(OnQualityChange);
+        NotificationManager.Instance.RemoveListeners(OnQualityChange, OnLevelLoad);
     }
 
     private bool IsUltraGraphics() {

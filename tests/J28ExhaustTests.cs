@@ -60,6 +60,7 @@ public class J28ExhaustTests
 		Fresh.Start();
 		Rigidbody ship = null;
 		MeshFilter filter = null;
+		int meshes = Resources.FindObjectsOfTypeAll(typeof(Mesh)).Length;
 		Engine.BuildScene(() => {
 			Transform tail;
 			ship = Ship(out tail);
@@ -78,6 +79,8 @@ public class J28ExhaustTests
 		Engine.Frame();
 		Assert.NotSame(shown, filter.sharedMesh);
 		Assert.Equal(15f, Length(filter, 5), 1);
+		// Its bounds pass made no copy of a mesh: only meshes A and B exist.
+		Assert.Equal(meshes + 2, Resources.FindObjectsOfTypeAll(typeof(Mesh)).Length);
 		Assert.Empty(Engine.Errors);
 	}
 
