@@ -19,8 +19,12 @@ public class MoveOnAndroid : MonoBehaviour {
 		newPosition.y += offset;
 		transform.localPosition = newPosition;
 
-        // Reapplied once after the first cloud sync, then unsubscribed in Refresh.
+        // Reapplied once after the first cloud sync, then unsubscribed in Refresh or OnDestroy.
         CloudPrefs.OnCloudSync += Refresh;
+    }
+
+    void OnDestroy() {
+        CloudPrefs.OnCloudSync -= Refresh;
     }
 
     protected void Refresh() {

@@ -15,8 +15,7 @@ public class OptionCheckBox : MonoBehaviour {
         EventDelegate.Add(_checkbox.onChange, OnValueChange);
         _checkbox.isChecked = PersistentManager<OptionsManager>.Instance.GetBool(option);
 
-        // Keeps the box in sync when the option changes elsewhere; this subscription is not
-        // removed in OnDestroy.
+        // Keeps the box in sync when the option changes elsewhere; removed again in OnDestroy.
         PersistentManager<OptionsManager>.Instance.OptionChanged += HandleOptionChanged;
     }
 
@@ -37,5 +36,8 @@ public class OptionCheckBox : MonoBehaviour {
 
     void OnDestroy() {
         EventDelegate.Remove(_checkbox.onChange, OnValueChange);
+        if (PersistentManager<OptionsManager>.Instance != null) {
+            PersistentManager<OptionsManager>.Instance.OptionChanged -= HandleOptionChanged;
+        }
     }
 }

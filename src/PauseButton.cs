@@ -54,8 +54,9 @@ public class PauseButton : MonoBehaviour {
     }
 
     void OnApplicationFocus(bool focusStatus) {
-        if (focusStatus) {
-            // Regaining focus always opens the pause menu, even when pausing is not allowed.
+        // Regaining focus opens the pause menu only where a press could: not while paused, after the
+        // game has stopped or while the HUD forbids pausing.
+        if (focusStatus && this.enabled && !PersistentManager<GameStateManager>.Instance.IsPaused && this.teHUDVisibility.PauseAllowed) {
             ShowMenu();
         }
     }

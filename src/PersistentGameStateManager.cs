@@ -320,7 +320,7 @@ public class PersistentGameStateManager : PersistentManager<PersistentGameStateM
 			return PlayerPrefs.GetInt(GAME_IS_CONTINUED) != 0;
 		}
 		set {
-			PlayerPrefs.SetInt(GAME_IS_CONTINUED, 1);
+			PlayerPrefs.SetInt(GAME_IS_CONTINUED, value ? 1 : 0);
 		}
 	}
 
@@ -579,7 +579,7 @@ public class PersistentGameStateManager : PersistentManager<PersistentGameStateM
 			CloudPrefs.RegisterInt(CHOICE_PREFIX + choiceDefinition.choiceId, null);
 		}
 		foreach (AchievementConfig.Definition achievementDefinition in GameCenterController.Instance.achievementConfig.achievementConfig) {
-			CloudPrefs.RegisterInt(ACHIEVEMENT_PREFIX + GameCenterController.Instance.achievementConfig.GetPlatformDependentId(achievementDefinition.id), merger);
+			CloudPrefs.RegisterInt(ACHIEVEMENT_PREFIX + achievementDefinition.id, merger);
 		}
 	}
 	

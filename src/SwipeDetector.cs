@@ -60,10 +60,10 @@ public class SwipeDetector {
 		if( _swiping ){
 			//get out if it takes too long
 			float curTime	= Time.time;
-			// Past swipeTime the swipe is dropped, but the distance test below still runs in this
-			// same call.
+			// Past swipeTime the swipe is dropped before the distance test.
 			if( curTime - _startTime > swipeTime ){
 				_swiping = false;
+				return;
 			}
 
 			//distance swiped

@@ -87,6 +87,7 @@ public class J02SavedProgressTests
 		State.DifficultyLevel = Difficulty.HARD;
 		State.SetDifficultyForLevel("LV1", Difficulty.HARD);
 		PersistentManager<GameCenterController>.Instance.CompleteAchievement("FIRST_MISSION");
+		State.GameIsContinued = false;
 		Engine.Quit();
 
 		Engine.Reset();
@@ -98,7 +99,7 @@ public class J02SavedProgressTests
 		Assert.Equal("plasma", State.GetCurrentWeaponId(Slot.MAIN));
 		Assert.Equal(Difficulty.HARD, PersistentManager<GameStateManager>.Instance.DifficultyLevel);
 		Assert.True(State.IsChoiceTaken("execute") && State.IsAchievementCompleted("FIRST_MISSION") && PlayerPrefs.GetInt("plasma_bought") == 1);
-		Assert.True(State.IsCompletedOnHard("LV1") && !State.IsCompletedOnNormal("LV1"));
+		Assert.True(State.IsCompletedOnHard("LV1") && !State.IsCompletedOnNormal("LV1") && !State.GameIsContinued);
 		foreach (string key in new[] { "LV2_levelUnlocked", "LV1_completed", "plasma_bought", "choice_execute", "achievement_FIRST_MISSION", "LV1_hard_done" })
 			Assert.Equal("1", CloudPrefs.Cloud[key]);
 		Assert.Equal("500", CloudPrefs.Cloud["LV1_score"]);
@@ -132,7 +133,11 @@ public class J02SavedProgressTests
 		CloudPrefs.Cloud["achievement_FIRST_MISSION"] = CloudPrefs.Cloud["choice_spare"] = "1";
 		CloudPrefs.Cloud["LV1_score"] = "200";
 		CloudPrefs.Cloud["LV2_score"] = "900";
-		I4.Boot(() => I4.Weapon("Plasma Cannon", "plasma", Slot.MAIN));
+		Application.platform = RuntimePlatform.Android;
+		I4.Boot(() => {
+			I4.Weapon("Plasma Cannon", "plasma", Slot.MAIN);
+			Object.FindObjectOfType<GameCenterController>().achievementConfig.achievementConfig[0].googlePlayId = "CgkI_first";
+		});
 		State.SetLevelScore("LV1", 300);
 		State.SetWeaponBought("plasma");
 		State.QualityLevel = QualityManager.QualityLevel.LOW;

@@ -52,6 +52,10 @@ public class J06OptionsTests
 		Assert.Equal(.8f, sensitivity.value, 4);
 		dialogues.gameObject.SendMessage("OnClick");
 		Assert.Equal(1, PlayerPrefs.GetInt("B_DIALOGUES", 0));
+		Object.Destroy(dialogues.gameObject);
+		Engine.Frame();
+		I4.Options.SetBool(Option.B_DIALOGUES, false);
+		Assert.True(dialogues.value);
 		Assert.Empty(Engine.Errors);
 	}
 

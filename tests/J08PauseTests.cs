@@ -70,6 +70,7 @@ public class J08PauseTests
         Assert.False(_skip.activeSelf || _buttons.activeSelf || _score.enabled);
         Assert.False(TimeRuns());
         Assert.Contains("SCREEN_PAUSE", PersistentManager<AnalyticsManager>.Instance.LoggedEvents);
+        Engine.Focus(true);
 
         Press(_resume);
         Assert.False(_menu.activeSelf);
@@ -88,6 +89,10 @@ public class J08PauseTests
         Engine.Focus(true);
         Assert.True(_menu.activeSelf);
         Assert.False(TimeRuns());
+        Press(_resume);
+        NotificationManager.Instance.SendNotification(NotificationType.OnObjectiveFailed);
+        Engine.Focus(true);
+        Assert.False(_menu.activeSelf);
     }
 
     [Fact]
