@@ -15,6 +15,7 @@ public class DialogueConfig : ScriptableObject
 
     public void Init()
     {
+        communicatorIconDictionary.Clear();
         foreach(Entry e in communicatorIconConfig)
         {
             // For duplicate character ids, the first entry is kept.

@@ -139,10 +139,11 @@ public class TEChangeCamera : TimelineEvent, ISavable {
 
     public void Save(ISaveManager context)
     {
-        // Saves -1 when the current camera is not in the list.
+        // Saves nothing when the current camera is not in the list.
         int idx = cameraList.FindIndex(obj => obj == _currentCamera);
 
-        context.SetValue(Guid(), idx);
+        if (idx >= 0)
+            context.SetValue(Guid(), idx);
     }
 
     public void Restore(ISaveManager context)

@@ -16,6 +16,8 @@ public class TERotate : TimelineEvent
 	
 	private float _time;
 	
+	private bool _started;
+	
 	public override void StartEvent (int actionId)
 	{
 		// For example, amount (0, 90, 0) turns 90 degrees per second around Y.
@@ -24,6 +26,7 @@ public class TERotate : TimelineEvent
 		_transform = transform;
 		
 		_time = 0f;
+		_started = true;
 	}
 	
 	public override void EditorUpdate (int actionId, float localTime)
@@ -40,6 +43,11 @@ public class TERotate : TimelineEvent
 	
 	void Update()
 	{
+		// Until the event starts the object keeps its own rotation.
+		if (!_started)
+		{
+			return;
+		}
 		_time += Time.deltaTime;
 		
 		Rotate();

@@ -100,7 +100,11 @@ public class TEScriptedBeam : TimelineEvent
 		if ((bool)destroPrefab)
 		{
 			// Before any checkpoint is registered _destroEnable is false, so the replacement
-			// starts hidden.
+			// starts hidden. A hit undone this way brings the hidden target back.
+			if (!_destroEnable && _destroInstance.activeSelf && (bool)whatToDestroy)
+			{
+				whatToDestroy.SetActive(true);
+			}
 			_destroInstance.SetActive(_destroEnable);
 		}
 		_tlRenderer.enabled = false;
@@ -141,7 +145,7 @@ public class TEScriptedBeam : TimelineEvent
 		yield return new WaitForSeconds(hitDuration);
 		if ((bool)explosionPrefab)
 		{
-			ObjectPoolManager.CreatePooled(explosionPrefab, _transform.position, _transform.rotation);
+			ObjectPoolManager.CreatePooled(explosionPrefab, whatToDestroy.transform.position, whatToDestroy.transform.rotation);
 		}
 		if ((bool)destroPrefab)
 		{

@@ -25,6 +25,7 @@ public class TEShowDialogue : TimelineEvent
 			{
 				_parent.communicatorIcon.AnimateFadeOut();
 				_parent.communicatorIcon.StopLoopNoise();
+				_parent.dialogueLabel.text = string.Empty;
 				_parent.dialogueLabel.enabled = false;
 				_parent.VOPlayer.Stop();
 			}
@@ -56,6 +57,10 @@ public class TEShowDialogue : TimelineEvent
 					_parent.communicatorIcon.ChangeCommunicatorSpriteName(PersistentManager<GameStateManager>.Instance.dialogueConfig.GetIconName(d.characterId));
 					_parent.communicatorIcon.AnimateFadeIn();
 					yield return new WaitForSeconds(dialogue.GetDuration(d));
+					if (!_isRunning)
+					{
+						break;
+					}
 					_parent.dialogueLabel.text = string.Empty;
 					yield return new WaitForSeconds(_parent.GetItemDelay(d));
 					if (!_isRunning)
@@ -84,9 +89,13 @@ public class TEShowDialogue : TimelineEvent
 						_parent.communicatorIcon.AnimateFadeOut();
 					}
 				}
-				// Skipped lines advance t by duration plus delay only, without the noise time
-				// GetDuration adds.
+				// Every line advances t by duration plus delay, plus the noise time on a speaker
+				// change, as GetDuration counts them.
 				t += dialogue.GetDuration(d) + _parent.GetItemDelay(d);
+				if (_parent.IsNextCharacterDifferent(dialogue, d, dialogueIndex))
+				{
+					t += _parent.communicatorIcon.noiseShowTime;
+				}
 				dialogueIndex++;
 			}
 			if (_isRunning)
@@ -171,6 +180,10 @@ public class TEShowDialogue : TimelineEvent
 		if (NotificationManager.HasInstance)
 		{
 			NotificationManager.Instance.RemoveListener(ProcessStopNotification);
+		}
+		if (PersistentManager<OptionsManager>.HasInstance)
+		{
+			PersistentManager<OptionsManager>.Instance.OptionChanged -= OptionChanged;
 		}
 		if ((bool)_voPlayer)
 		{
@@ -260,18 +273,18 @@ public class TEShowDialogue : TimelineEvent
 		foreach (Dialogue.DialogueElement dialogueItem in dialogue.GetDialogueItems())
 		{
 			num += dialogue.GetDuration(dialogueItem) + GetItemDelay(dialogueItem);
-			if (IsNextCharacterDifferent(dialogue, dialogueItem, num2))
-			{
-				num += communicatorIcon.noiseShowTime;
-			}
 			// In the editor the line shows during its duration and the label is empty during its
-			// delay.
+			// delay and the noise that follows it.
 			if (localTime <= num - GetItemDelay(dialogueItem))
 			{
 				dialogueLabel.text = GetDialogueText(dialogueItem);
 				break;
 			}
-			if (localTime > num - GetItemDelay(dialogueItem) && localTime <= num)
+			if (IsNextCharacterDifferent(dialogue, dialogueItem, num2))
+			{
+				num += communicatorIcon.noiseShowTime;
+			}
+			if (localTime <= num)
 			{
 				dialogueLabel.text = string.Empty;
 				break;

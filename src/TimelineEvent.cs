@@ -64,10 +64,10 @@ public abstract class TimelineEvent : Base
     }
 
     /// <summary>
-    /// Passes DefaultAction where UpdateTo expects a local time; both are 0 by default.
+    /// Sets the default action back to local time 0.
     /// </summary>
     public virtual void Reset() {
-        UpdateTo( 0, DefaultAction );
+        UpdateTo( DefaultAction, 0 );
     }
     #endregion
 }

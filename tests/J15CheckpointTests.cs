@@ -103,6 +103,26 @@ public class J15CheckpointTests
         Assert.Empty(Engine.Errors);
     }
 
+    [Fact]
+    public void ACheckpointTakenOnACameraOutsideTheListKeepsThatCamera()
+    {
+        Fresh.Start();
+        TEChangeCamera cams = null;
+        Engine.BuildScene(() =>
+        {
+            TL.Managers();
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            var dot = new GameObject("Dot");
+            dot.AddComponent<AimingDot>().dot = dot.AddComponent<UIWidget>();
+            (cams = new GameObject("Cams").AddComponent<TEChangeCamera>()).cameraList = new List<Camera> { new GameObject("Cut").AddComponent<Camera>() };
+        });
+        Engine.Frame();
+        PersistentManager<CheckpointManager>.Instance.RegisterCheckpoint();
+        PersistentManager<CheckpointManager>.Instance.Restore();
+        Assert.Equal("Main Camera", cams.CurrentCamera.name);
+        Assert.Empty(Engine.Errors);
+    }
+
     [Theory]
     [InlineData(1, 0f, false, false)]     // CLEAR
     [InlineData(2, 0f, false, false)]     // CLEAR_IF_PLAYER_ALIVE

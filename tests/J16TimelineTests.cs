@@ -58,6 +58,15 @@ public class TLProbe : TimelineEvent
     public override void StartEvent(int actionId) { Log.Add(name + ":" + actionId); }
 }
 
+/// <summary>Defaults to action 2 and keeps its last UpdateTo.</summary>
+public class TLDefault2 : TimelineEvent
+{
+    public (int, float) last = (-1, -1f);
+    public override int DefaultAction { get { return 2; } }
+    public override void StartEvent(int actionId) { }
+    public override void UpdateTo(int actionId, float localTime) { last = (actionId, localTime); }
+}
+
 public class J16TimelineTests
 {
     /// <summary>An FSM idle until the event "a{i}" enters the state of actions[i]; back to idle when
@@ -124,10 +133,11 @@ public class J16TimelineTests
         Fresh.Start();
         TLProbe.Log.Clear();
         PlayMakerFSM play = null, reset = null;
+        TLDefault2 later = null;
         Engine.BuildScene(() =>
         {
             TL.Managers();
-            TL.Timeline().subTimelines.Add(TL.Sub("Escort", TL.At(P("b"), 0.5f), TL.At(P("a"), 0f)));
+            TL.Timeline(TL.At(later = new GameObject("later").AddComponent<TLDefault2>(), 5f)).subTimelines.Add(TL.Sub("Escort", TL.At(P("b"), 0.5f), TL.At(P("a"), 0f)));
             play = Driver(new PlaySubTimelineAction { subTimelineName = "Escort" });
             reset = Driver(new ResetSubtimeline { subTimelineName = "Escort" });
         });
@@ -141,6 +151,7 @@ public class J16TimelineTests
         Engine.Run(0.6f);
         Assert.Equal(new[] { "a:0", "b:0", "a:0", "a:0", "b:0" }, TLProbe.Log);
         Assert.Equal("idle", play.ActiveStateName);
+        Assert.Equal((2, 0f), later.last);
     }
 
     [Fact]

@@ -47,6 +47,7 @@ public class J18CutsceneTests
             reparent.newParent = dock.transform;
             var spin = Cue.Add<TERotate>("Rotor");
             (spin.amount, rotor) = (new Vector3(0, 90, 0), spin.transform);
+            rotor.localRotation = Quaternion.Euler(30, 0, 0);
             var shake = Cue.Add<TEShake>("Shaker");
             (shake.amount, shaker) = (Vector3.one, shake.transform);
 
@@ -89,6 +90,7 @@ public class J18CutsceneTests
         Engine.Run(0.45f);
         Assert.True(!door.activeSelf && main.enabled && !close.enabled && ship.transform.parent == null && crate);
         Assert.True(ship.transform.localScale == Vector3.one && shaker.localRotation == Quaternion.identity && fade.alpha == 1f && !anim.isPlaying);
+        Assert.True(rotor.localRotation == Quaternion.Euler(30, 0, 0));
 
         Engine.Run(0.15f);
         AssertStaged(1.1f, 0.9f, 9f);

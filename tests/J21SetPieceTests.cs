@@ -85,6 +85,7 @@ public class J21SetPieceTests
         Engine.Run(0.5f);
         Assert.True(Live("Explosion") && Live("Wreck").activeSelf && frigate.activeSelf);
         Assert.Equal(frigate.transform.position, Live("Wreck").transform.position);
+        Assert.Equal(frigate.transform.position, Live("Explosion").transform.position);
         Engine.Run(0.5f);
         Assert.False(frigate.activeSelf || beam.gameObject.activeSelf);
         Assert.Empty(Engine.Errors);
@@ -105,7 +106,7 @@ public class J21SetPieceTests
         Engine.Run(1.6f);
         Assert.False(beam.gameObject.activeSelf);
         checkpoints.Restore();
-        Assert.True(beam.gameObject.activeSelf);
+        Assert.True(beam.gameObject.activeSelf && frigate.activeSelf);
         Assert.False(line.enabled || muzzle.activeSelf || hitFx.activeSelf || Live("Wreck").activeSelf);
         Assert.Empty(Engine.Errors);
     }

@@ -71,6 +71,19 @@ public class J24DialogueTests
 		Assert.Equal("", te.dialogueLabel.text);
 	}
 
+	/// <summary>A dialogue stopped and started again at 1 s keeps its first line until 3 s.</summary>
+	[Fact]
+	public void ADialogueStartedAgainKeepsItsLineForItsDuration()
+	{
+		Fresh.Start();
+		Scene();
+		Engine.Run(1f);
+		te.Stop();
+		te.StartEvent(0);
+		Engine.Run(1.7f);
+		Assert.Equal("Pilotka : Naprzod", te.dialogueLabel.text);
+	}
+
 	/// <summary>A jump into the dialogue (as a checkpoint restore makes) starts at the line playing
 	/// then: the first until 2 s after the start, the second until 4.5 s.</summary>
 	[Theory]
