@@ -32,7 +32,7 @@ public class BasicLauncher : Weapon
 	
     public override bool AmuntionIsInfinite {
         get {
-            return false;
+            return infiniteAmmo;
         }
     }
 

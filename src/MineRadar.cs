@@ -89,9 +89,14 @@ public class MineRadar : MonoBehaviour {
 	}
 
 	void OnTriggerStay() {
-        // Line of sight is retested each physics step until it clears.
+        // Line of sight is retested each physics step until it clears; the parent's BasicMotor is
+        // then switched off as on entry.
         if( !_active && isSeeking ){
 			_active = OcclusionCheck();
+			BasicMotor motor = _transform.GetComponent<BasicMotor>();
+			if( _active && motor != null ){
+				motor.enabled = false;
+			}
 		}
     }
 

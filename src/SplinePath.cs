@@ -24,13 +24,12 @@ public class SplinePath : Base, IEnumerable<SplineNode> {
         #region IEnumerator Members
 
         /// <summary>
-        /// The first call yields FirstNode even when it is null, so a foreach over a path with no
-        /// first node sees one null element.
+        /// The first call yields FirstNode; a path with no first node yields nothing.
         /// </summary>
         public bool MoveNext() {
             if (null == _current) {
                 _current = _path.FirstNode;
-                return true;
+                return null != _current;
             }
 
             _current = _current.Next;
@@ -250,7 +249,7 @@ public class SplinePath : Base, IEnumerable<SplineNode> {
         SplineNode retNode = FirstNode;
 
         foreach (var node in this) {
-            if (globalTime >= prevTime && globalTime < node.Duration + prevTime) {
+            if (globalTime < node.Duration + prevTime) {
                 return node;
             }
 
@@ -270,11 +269,11 @@ public class SplinePath : Base, IEnumerable<SplineNode> {
         newGo.transform.parent = splineRoot.transform;
         // After a node with a predecessor, the new node is placed one previous-segment length
         // along prev's tangent; otherwise at prev's segment midpoint. At the front it goes one
-        // tangent ahead of the old first node.
+        // tangent ahead of the old first node, or onto the root on a path with no nodes.
         newGo.transform.position = prev != null ?
             prev.HasPrevious ? prev.GetPosition(0.0f, true) + prev.Tangent.normalized * Vector3.Distance(prev.previous.Position, prev.Position) : prev.GetPosition(0.5f, true) :
-            prevNodeReference.Position + prevNodeReference.Tangent;
-        newGo.transform.rotation = prev != null ? prev.GetRotation(0.5f, true) : prevNodeReference.GetRotation(0.0f, false);
+            prevNodeReference ? prevNodeReference.Position + prevNodeReference.Tangent : splineRoot.transform.position;
+        newGo.transform.rotation = prev != null ? prev.GetRotation(0.5f, true) : prevNodeReference ? prevNodeReference.GetRotation(0.0f, false) : splineRoot.transform.rotation;
 
         SplineNode newNode = newGo.AddComponent<SplineNode>();
 

@@ -80,8 +80,11 @@ public class SplinePathFollower : Base {
                     // not depend on frame timing.
                     TransformCached.position = _currentNode.Position;
                     _shouldRun = false;
+                    // Cleared before the end message, so a FollowSpline called from it starts a
+                    // new routine.
+                    _routineRunning = false;
                     RaiseEndMessage();
-                    break;
+                    yield break;
                 }
             }
 
@@ -97,8 +100,8 @@ public class SplinePathFollower : Base {
 
             yield return null;
         }
-        // Reached when _shouldRun was cleared from outside and after the break on a non-looping
-        // end, so a later FollowSpline starts a new routine.
+        // Reached when _shouldRun was cleared from outside, so a later FollowSpline starts a new
+        // routine.
         _routineRunning = false;
     }
 

@@ -69,7 +69,7 @@ public class SwarmMissleLauncher : Weapon
 	{
 		get 
 		{
-			return false;
+			return infiniteAmmo;
 		}
 	}
 
@@ -113,10 +113,11 @@ public class SwarmMissleLauncher : Weapon
 			float missleAmount = infiniteAmmo ? Mathf.Min (colliders.Count, misslesPerShot) : Mathf.Min (new int[]{ colliders.Count, misslesPerShot, missleCount } );
 
 			// fire missles
+			Transform from = shootFrom ? shootFrom : _transform;
 			for (int i = 0; i < missleAmount; i++)
 			{
 				// Calculate angle for current missle
-				Vector3 offset = Quaternion.AngleAxis (360/(missleAmount+1) * i, shootFrom.forward) * shootFrom.right * initialSpeed;
+				Vector3 offset = Quaternion.AngleAxis (360/(missleAmount+1) * i, from.forward) * from.right * initialSpeed;
 
 				// The missile count is decremented inside fireMissleAt, once per missile.
 				GuidedMissle m = fireMissleAt(colliders[i].Key.transform);
@@ -141,9 +142,8 @@ public class SwarmMissleLauncher : Weapon
 				_soundPlayer.PlayClip(sounds.error, true);
 			}
 			
-			// With infinite ammo the count can reach zero, and the state still switches to
-			// NO_AMMO.
-			if (missleCount <= 0)
+			// With infinite ammo the count can reach zero, but the state stays.
+			if (missleCount <= 0 && !infiniteAmmo)
 			{
 				SetState(State.NO_AMMO);
 			}

@@ -93,6 +93,11 @@ public class TEFollowSpline : TimelineEvent
 		
 		public override void EditorStartEvent(int actionId)
 		{
+				if( !splineFollower )
+				{
+						splineFollower = requireComponent<SplinePathFollower>();
+				}
+
 				if( actionId >= (int)Action.CUSTOM_SPLINES )
 				{
 						splineFollower.splinePath = GetCustomSpline(actionId);
@@ -102,11 +107,6 @@ public class TEFollowSpline : TimelineEvent
 				{
 						case Action.FOLLOW:
 						default:
-								if( !splineFollower )
-								{
-										splineFollower = requireComponent<SplinePathFollower>();
-								}
-
 								if( !splineFollower.splinePath )
 								{
 										return;
@@ -132,9 +132,9 @@ public class TEFollowSpline : TimelineEvent
 						case Action.FOLLOW:
 						default:
 
-								// Nodes must already be read (see EditorStartEvent), otherwise the
-								// preview is skipped.
-								if( !splineFollower.splinePath.Initialized )
+								// A path must be set and its nodes already read (see
+								// EditorStartEvent), otherwise the preview is skipped.
+								if( !splineFollower.splinePath || !splineFollower.splinePath.Initialized )
 								{
 										return;
 								}
@@ -198,19 +198,21 @@ public class TEFollowSpline : TimelineEvent
 						case Action.FOLLOW:
 						default:
 
-						if( !splineFollower.splinePath )
+                        // Custom ids report the length of their own path, not of the follower's
+                        // current path.
+                        SplinePath path = actionId >= (int)Action.CUSTOM_SPLINES ? GetCustomSpline(actionId) : splineFollower.splinePath;
+
+						if( !path )
 						{
 								return 0f;
 						}
 
-						if( !splineFollower.splinePath.Initialized )
+						if( !path.Initialized )
 						{
-								splineFollower.splinePath.ReadNodes();
+								path.ReadNodes();
 						}
 
-                        // Custom ids report the length of their own path, not of the follower's
-                        // current path.
-                        return actionId >= (int)Action.CUSTOM_SPLINES ? GetCustomSpline(actionId).TotalTime : splineFollower.splinePath.TotalTime;
+                        return path.TotalTime;
 						
 						case Action.STOP:
 								return 0f;

@@ -21,8 +21,12 @@ public class TorpedoLauncher : MonoBehaviour {
 	}
 	
 	private void OnEnable(){
-		// Disabling stops the loop after its current wait; re-enabling starts a fresh coroutine.
+		// Disabling stops the loop (OnDisable); re-enabling starts a fresh coroutine.
 		StartCoroutine( UpdateRoutine() );
+	}
+
+	private void OnDisable(){
+		StopAllCoroutines();
 	}
 	
 	IEnumerator UpdateRoutine() {

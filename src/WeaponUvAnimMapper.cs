@@ -19,11 +19,9 @@ public class WeaponUvAnimMapper : MonoBehaviour {
 	}
 
 	private void OnDestroy() {
-		// Unsubscribe only while both objects still exist; either may be destroyed first.
-		if(weapon && anim) {
-			weapon.OnShoot -= OnShoot;
-			anim.AnimDone -= OnAnimDone;
-		}
+		// Unsubscribe from each object that still exists; either may be destroyed first.
+		if(weapon) weapon.OnShoot -= OnShoot;
+		if(anim) anim.AnimDone -= OnAnimDone;
 	}
 
 	void OnShoot() {

@@ -101,7 +101,7 @@ public class J10WeaponTests
 		Fresh.Start();
 		Arena.Managers();
 		var weapon = Ship(Arena.Gun<SwarmMissleLauncher>("Swarm", s => { s.misslePrefab = Arena.Missile(); s.misslesPerShot = 3; s.missleCount = 2;
-			s.viewDistance = 200f; s.enemyMask = ~0; s.initialSpeed = 10f; s.shootFrom = s.transform; s.sounds = new SwarmMissleLauncher.Sounds();
+			s.viewDistance = 200f; s.enemyMask = ~0; s.initialSpeed = 10f; s.sounds = new SwarmMissleLauncher.Sounds();
 			s.gameObject.Add<Cooldown>(); }), out var far);
 		Enemy near = null, behind = null;
 		Engine.BuildScene(() => { near = Arena.Target(5f, 30f); behind = Arena.Target(0f, -20f); });
@@ -132,6 +132,21 @@ public class J10WeaponTests
 		Engine.Run(0.55f);
 		Assert.Equal(8, Arena.Live<GuidedMissle>());   // a volley of 2, a fan of 3, 1 Yamato shot, 2 torpedoes
 		foreach (var m in Object.FindObjectsOfType<GuidedMissle>()) Assert.Same(target, m.Target);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void TorpedoLauncherTurnedOffAndOnKeepsOneLoop()
+	{
+		Fresh.Start();
+		Arena.Managers();
+		TorpedoLauncher l = null;
+		Engine.BuildScene(() => l = Arena.Go("Torpedo").Add<TorpedoLauncher>(t => { t.torpedoPrefab = Arena.Missile(); t.delay = 0.5f; }));
+		Engine.Frame();
+		l.enabled = false;
+		l.enabled = true;
+		Engine.Run(1.2f);
+		Assert.Equal(4, Arena.Live<GuidedMissle>());   // 1, then 1 at once and 1 every 0.5 s
 		Assert.Empty(Engine.Errors);
 	}
 

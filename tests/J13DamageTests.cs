@@ -124,6 +124,8 @@ public class J13DamageTests
 		Assert.True(anim.GetBool("opened"));
 		Assert.Equal(17.5f, mine.transform.position.z, 1);   // walled off: motor only
 		wall.SetActive(false);
+		Engine.Frame();
+		Assert.False(mine.GetComponent<BasicMotor>().enabled);   // homing alone moves it now
 		Engine.Run(1f);
 		Assert.False(mine);
 		Assert.Equal(70f, player.GetComponent<Health>().CurrentHealth);

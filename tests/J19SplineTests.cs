@@ -55,6 +55,35 @@ public class J19SplineTests
         Assert.True(Engine.RunUntil(() => Ends(ship) > 0, 90));
         Assert.Equal(X(20, 10), ship.transform.position);
         Assert.False(ship.IsRunning);
+
+        ship.OnEndEvent += ship.Reset;   // sent round again from its end
+        ship.OnEndEvent += ship.FollowSpline;
+        ship.Reset();
+        ship.FollowSpline();
+        Assert.True(Engine.RunUntil(() => Ends(ship) > 1, 150));
+        Engine.Run(0.5f);
+        Near(path.GetPosition(0.5f), ship, 0.5f);
+        Assert.Empty(Engine.Errors);
+    }
+
+    // A custom path's duration is its own, read when asked; an empty path takes its first node at the root.
+    [Fact]
+    public void CustomPathsGiveTheirOwnDurationAndAnEmptyPathTakesANode()
+    {
+        Fresh.Start();
+        TEFollowSpline te = null;
+        SplinePath empty = null;
+        Engine.BuildScene(() =>
+        {
+            (te = Follower(null).gameObject.AddComponent<TEFollowSpline>()).splinePaths = new List<SplinePath> { Path(X(0), X(10), X(20)) };
+            (empty = Path()).splineRoot.transform.position = X(7);
+        });
+        te.splinePaths.Add(Path(X(0), X(10)));   // made outside the scene: nodes not read yet
+        Assert.Equal(2f, te.GetDuration(2));
+        Assert.Equal(1f, te.GetDuration(3));
+        Assert.True(empty.Initialized && !empty.FirstNode);
+        SplineNode first = empty.InsertEmptyNodeAfter(null);
+        Assert.True(empty.FirstNode == first && first.Position == X(7));
         Assert.Empty(Engine.Errors);
     }
 
@@ -113,6 +142,8 @@ public class J19SplineTests
         Assert.Equal("Done", fsm.ActiveStateName);
         Engine.Frame();
         Assert.True(!ship.IsRunning && ship.transform.position == X(10));
+        var ends = (System.Delegate)typeof(SplinePathFollower).GetField("OnEndEvent", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(ship);
+        Assert.Single(ends.GetInvocationList());   // only the default: the states left took their handlers
         Assert.Empty(Engine.Errors);
     }
 }

@@ -20,9 +20,13 @@ namespace HutongGames.PlayMaker.Actions
 			splinePathFollower.SetSplinePath(splinePath);
 			splinePathFollower.FollowSpline();
 			
-			// The handler is added on every entry and never removed, so Finish may run again on
-			// later ends of the same follower.
-			splinePathFollower.OnEndEvent += () => Finish();
+			// The handler is added on every entry and removed again on exit.
+			splinePathFollower.OnEndEvent += Finish;
+		}
+
+		public override void OnExit()
+		{
+			splinePathFollower.OnEndEvent -= Finish;
 		}
 	}
 	

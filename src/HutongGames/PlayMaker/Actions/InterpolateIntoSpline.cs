@@ -29,9 +29,9 @@ namespace HutongGames.PlayMaker.Actions
 			// Moves the path's first node onto the follower, so the spline starts where the
 			// follower is now.
 			node.TransformCached.position = follower.TransformCached.position;
-			// The node gets the follower's local rotation as its world rotation, which matches
-			// only when the follower has no rotated parent.
-			node.TransformCached.rotation = follower.TransformCached.localRotation;
+			// The node gets the rotation the follower takes from the path: its local one when it
+			// follows in local rotation, else its world one.
+			node.TransformCached.rotation = follower.localRotation ? follower.TransformCached.localRotation : follower.TransformCached.rotation;
 						
 			// Tangent and rotations are recalculated after the node moves, before following
 			// starts.
@@ -40,9 +40,14 @@ namespace HutongGames.PlayMaker.Actions
 
 			follower.SetSplinePath(splinePath);
 			follower.FollowSpline();
-			// Adds a new handler on each entry, none of them removed.
-			follower.OnEndEvent += () => Finish ();
+			// Adds a handler on each entry, removed again on exit.
+			follower.OnEndEvent += Finish;
 			
+		}
+
+		public override void OnExit()
+		{
+			follower.OnEndEvent -= Finish;
 		}
 	}
 }
