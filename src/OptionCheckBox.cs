@@ -36,7 +36,7 @@ public class OptionCheckBox : MonoBehaviour {
 
     void OnDestroy() {
         EventDelegate.Remove(_checkbox.onChange, OnValueChange);
-        if (PersistentManager<OptionsManager>.Instance != null) {
+        if (PersistentManager<OptionsManager>.HasInstance) {
             PersistentManager<OptionsManager>.Instance.OptionChanged -= HandleOptionChanged;
         }
     }
