@@ -314,7 +314,7 @@ namespace Holoville.HOTween
             foreach (Prop p in _props)
             {
                 object cur = p.get();
-                p.start = p.kind == Kind.Euler ? (Vector4)((Quaternion)cur).eulerAngles : ToV4(cur);
+                p.start = p.kind == Kind.Euler ? ((Quaternion)cur).eulerAngles : ToV4(cur);
                 p.end = ToV4(p.endVal);
                 if (!p.relative) continue;
                 if (p.kind == Kind.Quaternion) p.end = ToV4(Q(p.start) * Q(p.end));

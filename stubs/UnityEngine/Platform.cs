@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's player platform: PlayerPrefs (kept in a text file), Screen,
 // SystemInfo, GUILayout, the Android Java bridge (no Android here: calls answer what the host set),
-// the CrashLog crash-report plug-in (records its settings) and the UnityEngine.UI namespace. Own
+// the CrashLog crash-report plug-in (sends nothing) and the UnityEngine.UI namespace. Own
 // code, written from the game's calls.
 using System;
 using System.Collections.Generic;
