@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J32PlatformLayoutTests
+public class PlatformLayoutTests
 {
 	[Fact]
 	public void AndroidLayoutSwapsToGooglePlayArtAndShiftsUp()
@@ -11,17 +11,17 @@ public class J32PlatformLayoutTests
 		UIButton button = null;
 		Transform panel = null, shifted = null;
 		Engine.BuildScene(() => {
-			panel = I10.Add<MoveOnAndroid>("Social", null, new Vector3(0, 100, 0)).transform;
-			sprite = I10.Add<UISprite>("Achievements", panel);
-			button = I10.Add<UISprite>("Leaderboards", panel).gameObject.AddComponent<UIButton>();
-			icon = I10.Add<UISprite>("GoogleIcon", panel);
+			panel = World.Add<MoveOnAndroid>("Social", null, new Vector3(0, 100, 0)).transform;
+			sprite = World.Add<UISprite>("Achievements", panel);
+			button = World.Add<UISprite>("Leaderboards", panel).gameObject.AddComponent<UIButton>();
+			icon = World.Add<UISprite>("GoogleIcon", panel);
 			icon.enabled = false;
 			var move = panel.GetComponent<MoveOnAndroid>();
 			move.gameCenterSprites = new[] { sprite };
 			move.gameCenterButtons = new[] { button };
 			move.googlePlayGamesIcon = icon;
 			move.googlePlayButtonSpriteName = "gpg_button";
-			shifted = I10.Add<MoveGOOnAndroid>("Logo", null, new Vector3(0, 50, 0)).transform;
+			shifted = World.Add<MoveGOOnAndroid>("Logo", null, new Vector3(0, 50, 0)).transform;
 			shifted.GetComponent<MoveGOOnAndroid>().offset = 30;
 		});
 		Assert.Equal(118f, panel.localPosition.y);
@@ -47,9 +47,9 @@ public class J32PlatformLayoutTests
 		TvMenuButton tv = null, other = null;
 		Engine.BuildScene(() => {
 			foreach (string name in new[] { "Play", "Options" }) {
-				var b = I10.Add<TvMenuButton>(name);
-				b.normal = I10.Add<UISprite>("Normal", b.transform);
-				b.selected = I10.Add<UISprite>("Selected", b.transform);
+				var b = World.Add<TvMenuButton>(name);
+				b.normal = World.Add<UISprite>("Normal", b.transform);
+				b.selected = World.Add<UISprite>("Selected", b.transform);
 				b.selected.gameObject.SetActive(false);
 				if (tv == null) tv = b; else other = b;
 			}

@@ -1,11 +1,11 @@
 using UnityEngine;
 using Xunit;
 
-public class J33TriggerTests
+public class TriggerTests
 {
 	static Rigidbody Ship()
 	{
-		var ship = I10.Add<Rigidbody>("Ship", null, new Vector3(0, 0, -5));
+		var ship = World.Add<Rigidbody>("Ship", null, new Vector3(0, 0, -5));
 		ship.gameObject.AddComponent<BoxCollider>();
 		ship.velocity = new Vector3(0, 0, 10);
 		return ship;
@@ -13,7 +13,7 @@ public class J33TriggerTests
 
 	static T Volume<T>(string name) where T : Component
 	{
-		var box = I10.Add<BoxCollider>(name);
+		var box = World.Add<BoxCollider>(name);
 		box.isTrigger = true;
 		box.size = new Vector3(4, 4, 4);
 		return box.gameObject.AddComponent<T>();
@@ -26,7 +26,7 @@ public class J33TriggerTests
 		LensFlare flare = null;
 		Engine.BuildScene(() => {
 			Ship();
-			flare = I10.Add<LensFlare>("Beacon");
+			flare = World.Add<LensFlare>("Beacon");
 			flare.fadeSpeed = 4;
 			flare.gameObject.AddComponent<ActivateFlare>().flare = flare;
 			flare.enabled = false;
@@ -50,7 +50,7 @@ public class J33TriggerTests
 	{
 		Fresh.Start();
 		Engine.BuildScene(() => {
-			I10.Add<ObjectPoolManager>("Pool");
+			World.Add<ObjectPoolManager>("Pool");
 			Ship();
 			Volume<InstatinateTrigger>("Ambush").prefab = Engine.Prefab("Fighters");
 		});
@@ -73,9 +73,9 @@ public class J33TriggerTests
 			barrel.transform.parent = turret.transform;
 			var station = new GameObject("Station").transform;
 			new GameObject("Hull").transform.parent = station;
-			var link = I10.Add<LinkPrefab>("TurretLink", station, new Vector3(1, 2, 3));
+			var link = World.Add<LinkPrefab>("TurretLink", station, new Vector3(1, 2, 3));
 			link.prefab = turret;
-			var off = I10.Add<LinkPrefab>("Spare", station);
+			var off = World.Add<LinkPrefab>("Spare", station);
 			off.prefab = turret;
 			off.enabled = false;
 			idle = off.gameObject;

@@ -1,12 +1,12 @@
 using UnityEngine;
 using Xunit;
 
-public class J28ExhaustTests
+public class ExhaustTests
 {
 	static Rigidbody Ship(out Transform tail)
 	{
-		I10.Cam(new Vector3(0, 30, 0));
-		var ship = I10.Add<Rigidbody>("Ship");
+		World.Cam(new Vector3(0, 30, 0));
+		var ship = World.Add<Rigidbody>("Ship");
 		tail = new GameObject("Tail").transform;
 		tail.parent = ship.transform;
 		tail.localPosition = new Vector3(0, 0, -1);
@@ -32,7 +32,7 @@ public class J28ExhaustTests
 			ship.velocity = new Vector3(0, 0, 20);
 			tail.gameObject.AddComponent<SingleExhaustParams>().parameters = new ExhaustEmitter.Params {
 				segmentCount = 4, widthCurve = AnimationCurve.Linear(0, 1, 1, 0), exhaustSpeed = 10, time = 0.5f };
-			emitter = I10.Add<ExhaustEmitter>("Exhaust", ship.transform);
+			emitter = World.Add<ExhaustEmitter>("Exhaust", ship.transform);
 			emitter.gameObject.AddComponent<MeshFilter>();
 			emitter.tailTransforms = new[] { tail };
 			emitter.velocityMeter = ship.gameObject.AddComponent<VelocityMeter>();
@@ -95,7 +95,7 @@ public class J28ExhaustTests
 			ship = Ship(out tail);
 			tail.gameObject.AddComponent<SingleExhaustParams>().parameters = new ExhaustEmitter.Params {
 				segmentCount = 2, widthCurve = AnimationCurve.Linear(0, 1, 1, 1), time = 0.5f };
-			var emitter = I10.Add<ExhaustEmitter>("Exhaust", ship.transform);
+			var emitter = World.Add<ExhaustEmitter>("Exhaust", ship.transform);
 			filter = emitter.gameObject.AddComponent<MeshFilter>();
 			emitter.tailTransforms = new[] { tail };
 		});

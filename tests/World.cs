@@ -1,7 +1,7 @@
 using UnityEngine;
 
-/// <summary>Scene parts the J28-J33 tests share: objects, the managers and a main camera.</summary>
-static class I10
+/// <summary>Scene parts the effects and world tests share: objects, the managers and a main camera.</summary>
+static class World
 {
 	public static T Add<T>(string name, Transform parent = null, Vector3 pos = default(Vector3)) where T : Component
 	{

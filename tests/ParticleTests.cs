@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J29ParticleTests
+public class ParticleTests
 {
 	static GameObject SparksPrefab()
 	{
@@ -17,15 +17,15 @@ public class J29ParticleTests
 		Fresh.Start();
 		GameObject single = null;
 		Engine.BuildScene(() => {
-			var manager = I10.Add<ParticleManager>("Particles");
+			var manager = World.Add<ParticleManager>("Particles");
 			var prefab = SparksPrefab();
 			foreach (int n in new[] { 12, 8 }) {
-				var e = I10.Add<ExplodingParticles>("Explosion", null, new Vector3(n, 0, 0));
+				var e = World.Add<ExplodingParticles>("Explosion", null, new Vector3(n, 0, 0));
 				e.particleSystemPrefab = prefab;
 				e.particleCount = n;
 				e.minVelocity = 1; e.maxVelocity = 2; e.emitSphereRadius = 1;
 			}
-			single = I10.Add<EmitFromParticleSystem>("Spark").gameObject;
+			single = World.Add<EmitFromParticleSystem>("Spark").gameObject;
 			single.GetComponent<EmitFromParticleSystem>().particleSystemPrefab = prefab;
 		});
 		Engine.Frame();
@@ -44,7 +44,7 @@ public class J29ParticleTests
 		Fresh.Start();
 		GameObject flash = null;
 		Engine.BuildScene(() => {
-			I10.Add<ObjectPoolManager>("Pool");
+			World.Add<ObjectPoolManager>("Pool");
 			flash = Engine.Prefab("Flash");
 			flash.AddComponent<Light>().intensity = 2;
 			var curve = flash.AddComponent<ExplosionLightCurve>();
@@ -68,7 +68,7 @@ public class J29ParticleTests
 		Fresh.Start();
 		ParticleSystem ps = null;
 		Engine.BuildScene(() => {
-			ps = I10.Add<ParticleSystem>("Burst");
+			ps = World.Add<ParticleSystem>("Burst");
 			var b = ps.gameObject.AddComponent<BurstParticles>();
 			b.min = 30; b.max = 31; b.duration = 0.5f; b.autoStart = true;
 		});
@@ -84,12 +84,12 @@ public class J29ParticleTests
 		Fresh.Start();
 		ParticleSystem cleared = null, late = null, varied = null;
 		Engine.BuildScene(() => {
-			cleared = I10.Add<ParticleSystem>("Cleared");
+			cleared = World.Add<ParticleSystem>("Cleared");
 			cleared.gameObject.AddComponent<ClearParticleSystem>();
-			var delay = I10.Add<DelayParticleStart>("Delayed");
+			var delay = World.Add<DelayParticleStart>("Delayed");
 			delay.delay = 0.5f;
-			late = I10.Add<ParticleSystem>("Late", delay.transform);
-			varied = I10.Add<ParticleSystem>("Varied");
+			late = World.Add<ParticleSystem>("Late", delay.transform);
+			varied = World.Add<ParticleSystem>("Varied");
 			var r = varied.gameObject.AddComponent<RandomizeEmitterEmission>();
 			r.minEmission = 20; r.maxEmission = 30;
 		});
@@ -116,7 +116,7 @@ public class J29ParticleTests
 		Fresh.Start();
 		LaserParticle laser = null;
 		Engine.BuildScene(() => {
-			laser = I10.Add<LaserParticle>("Laser", null, new Vector3(5, 0, 0));
+			laser = World.Add<LaserParticle>("Laser", null, new Vector3(5, 0, 0));
 			laser.gameObject.AddComponent<ParticleEmitter>();
 			laser.zigs = 10;
 			laser.end = new Vector3(0, 0, 10);

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class J30BackgroundTests
+public class BackgroundTests
 {
 	[Fact]
 	public void LightPulsesBetweenStartAndStartPlusAmplitude()
@@ -10,7 +10,7 @@ public class J30BackgroundTests
 		Fresh.Start();
 		Light light = null;
 		Engine.BuildScene(() => {
-			light = I10.Add<Light>("Beacon");
+			light = World.Add<Light>("Beacon");
 			var pulse = light.gameObject.AddComponent<LightPulse>();
 			pulse.startIntensity = 1; pulse.amplitude = 2; pulse.duration = 2;
 		});
@@ -33,12 +33,12 @@ public class J30BackgroundTests
 		Rigidbody ship = null;
 		Camera wagon = null;
 		ParticleSystem fog = null;
-		Engine.BuildScene(() => { I10.Cam(Vector3.up); });
+		Engine.BuildScene(() => { World.Cam(Vector3.up); });
 		foreach (string level in new[] { "LV1", "LV2" })
 			Engine.AddLevel(level, () => {
-				ship = I10.Add<Rigidbody>("Ship");
-				wagon = I10.Add<Camera>("Wagon");
-				fog = I10.Add<ParticleSystem>("Fog");
+				ship = World.Add<Rigidbody>("Ship");
+				wagon = World.Add<Camera>("Wagon");
+				fog = World.Add<ParticleSystem>("Fog");
 				var f = fog.gameObject.AddComponent<SpaceFog>();
 				f.velocityMeter = ship.gameObject.AddComponent<VelocityMeter>();
 				f.wagonCamera = wagon;
@@ -78,10 +78,10 @@ public class J30BackgroundTests
 		Engine.AddLevel("Dark", () => RenderSettings.skybox = null);
 		Transform box = null;
 		Engine.BuildScene(() => {
-			I10.Cam(Vector3.up);
-			box = I10.Add<CustomSkybox>("Skybox").transform;
+			World.Cam(Vector3.up);
+			box = World.Add<CustomSkybox>("Skybox").transform;
 			Object.DontDestroyOnLoad(box.gameObject);
-			foreach (string p in props) I10.Add<MeshRenderer>(p, box).sharedMaterial = new Material();
+			foreach (string p in props) World.Add<MeshRenderer>(p, box).sharedMaterial = new Material();
 			RenderSettings.skybox = sky["Nebula"];
 		});
 		System.Func<int, string> panel = i => box.GetChild(i).GetComponent<MeshRenderer>().sharedMaterial.mainTexture.name;
@@ -103,21 +103,21 @@ public class J30BackgroundTests
 		Camera main = null, cutscene = null, background = null;
 		Transform planet = null;
 		Engine.BuildScene(() => {
-			main = I10.Cam(new Vector3(1, 2, 3));
+			main = World.Cam(new Vector3(1, 2, 3));
 			main.fieldOfView = 50;
-			cutscene = I10.Add<Camera>("Cutscene", null, new Vector3(-4, 0, 9));
+			cutscene = World.Add<Camera>("Cutscene", null, new Vector3(-4, 0, 9));
 			cutscene.transform.rotation = Quaternion.Euler(0, 90, 0);
 			cutscene.fieldOfView = 30;
-			background = I10.Add<Camera>("Background");
+			background = World.Add<Camera>("Background");
 			background.gameObject.AddComponent<BackgroundCamera>();
-			planet = I10.Add<BackgroundObjects>("Planets").transform;
+			planet = World.Add<BackgroundObjects>("Planets").transform;
 		});
 		Engine.Frame();
 		Assert.Equal(main.transform.rotation, background.transform.rotation);
 		Assert.Equal(50f, background.fieldOfView);
 		Assert.Equal(main.transform.position, planet.position);
 
-		I10.CameraChange(cutscene);
+		World.CameraChange(cutscene);
 		Engine.Frame();
 		Assert.Equal(cutscene.transform.rotation, background.transform.rotation);
 		Assert.Equal(30f, background.fieldOfView);

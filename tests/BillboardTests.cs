@@ -2,7 +2,7 @@ using HutongGames.PlayMaker;
 using UnityEngine;
 using Xunit;
 
-public class J31BillboardTests
+public class BillboardTests
 {
 	static void Near(Vector3 expected, Vector3 actual)
 	{
@@ -16,16 +16,16 @@ public class J31BillboardTests
 		Camera main = null, cutscene = null;
 		Transform bilboard = null, align = null, facing = null, reverse = null, line = null;
 		Engine.BuildScene(() => {
-			main = I10.Cam(new Vector3(0, 10, -10));
-			cutscene = I10.Add<Camera>("Cutscene", null, new Vector3(20, 0, 0));
-			bilboard = I10.Add<Bilboard>("Bilboard", null, new Vector3(5, 0, 0)).transform;
-			align = I10.Add<AlignToCamera>("Align", null, new Vector3(5, 0, 0)).transform;
-			facing = I10.Add<CameraFacing>("Facing").transform;
-			reverse = I10.Add<CameraFacing>("Reverse").transform;
+			main = World.Cam(new Vector3(0, 10, -10));
+			cutscene = World.Add<Camera>("Cutscene", null, new Vector3(20, 0, 0));
+			bilboard = World.Add<Bilboard>("Bilboard", null, new Vector3(5, 0, 0)).transform;
+			align = World.Add<AlignToCamera>("Align", null, new Vector3(5, 0, 0)).transform;
+			facing = World.Add<CameraFacing>("Facing").transform;
+			reverse = World.Add<CameraFacing>("Reverse").transform;
 			reverse.GetComponent<CameraFacing>().reverseFace = true;
 			var parent = new GameObject("Beam").transform;
 			parent.rotation = Quaternion.Euler(0, 90, 0);
-			line = I10.Add<LineBilboard>("Line", parent).transform;
+			line = World.Add<LineBilboard>("Line", parent).transform;
 		});
 		Engine.Frame();
 		Near((main.transform.position - bilboard.position).normalized, bilboard.forward);
@@ -36,7 +36,7 @@ public class J31BillboardTests
 		Near(new Vector3(0, -1, 1).normalized, line.up);
 
 		main.enabled = false;
-		I10.CameraChange(cutscene);
+		World.CameraChange(cutscene);
 		Engine.Frame();
 		Near(Vector3.right, bilboard.forward);
 		Near(Vector3.right, line.forward);
@@ -53,8 +53,8 @@ public class J31BillboardTests
 		Engine.BuildScene(() => {
 			wagon = new GameObject("Wagon").transform;
 			wagon.localRotation = Quaternion.Euler(0, 10, 0);
-			I10.Add<Rigidbody>("Player", wagon).tag = "Player";
-			fsm = I10.Add<PlayMakerFSM>("Railgun");
+			World.Add<Rigidbody>("Player", wagon).tag = "Player";
+			fsm = World.Add<PlayMakerFSM>("Railgun");
 			fsm.AddState("Drift", new CameraDrift { speed = 1, exitSpeed = 0.5f, angle = 20 }).AddState("Calm");
 			fsm.AddTransition("Drift", "CALM", "Calm");
 		});
@@ -71,7 +71,7 @@ public class J31BillboardTests
 
 	static GameObject Part(string name, Transform parent, Vector3 pos, Material m)
 	{
-		var go = I10.Add<MeshRenderer>(name, parent, pos).gameObject;
+		var go = World.Add<MeshRenderer>(name, parent, pos).gameObject;
 		go.GetComponent<MeshRenderer>().sharedMaterial = m;
 		var mesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.up, Vector3.right } };
 		mesh.triangles = new[] { 0, 1, 2 };
@@ -87,12 +87,12 @@ public class J31BillboardTests
 		GameObject[] parts = null;
 		Engine.BuildScene(() => {
 			Material hull = new Material { name = "Hull" }, glass = new Material { name = "Glass" };
-			ship = I10.Add<MeshFilter>("Ship", null, new Vector3(10, 0, 0));
+			ship = World.Add<MeshFilter>("Ship", null, new Vector3(10, 0, 0));
 			ship.gameObject.AddComponent<MeshRenderer>().sharedMaterials = new[] { hull, glass };
 			ship.gameObject.AddComponent<CombineMarkedMeshes>();
 			parts = new[] { Part("Wing", ship.transform, Vector3.forward, glass), Part("Nose", ship.transform, Vector3.back, hull),
 				Part("Cockpit", null, new Vector3(10, 5, 0), glass) };
-			I10.Add<MeshesToCombine>("Marks", ship.transform).toCombine = parts;
+			World.Add<MeshesToCombine>("Marks", ship.transform).toCombine = parts;
 		});
 		Engine.Frame();
 		Mesh m = ship.sharedMesh;
@@ -111,7 +111,7 @@ public class J31BillboardTests
 		Fresh.Start();
 		LensFlare flare = null;
 		Engine.BuildScene(() => {
-			flare = I10.Add<LensFlare>("Sun");
+			flare = World.Add<LensFlare>("Sun");
 			flare.brightness = 0.8f;
 			flare.fadeSpeed = 2;
 			flare.gameObject.AddComponent<ActivateFlare>().flare = flare;
