@@ -6,14 +6,14 @@ public class ExplosionLightCurve : MonoBehaviour
 	public float          duration;
 	
 	private Light _light;
-	private float _start;
+	private float _startIntensity;
 	private float _startTime;
 	private float _time = 0f;
 	
 	void Awake()
 	{
 		_light = GetComponent<Light>();
-		_start = _light.intensity;
+		_startIntensity = _light.intensity;
 	}
 	
 	void OnEnable()
@@ -25,9 +25,9 @@ public class ExplosionLightCurve : MonoBehaviour
 	{
 		// The curve is read with time normalised over duration and clamped after it. For example,
 		// a curve value of 0.5 with a starting intensity of 2 gives 1.
-		float S  = Mathf.InverseLerp(0f, duration, _time);
+		float progress = Mathf.InverseLerp(0f, duration, _time);
 		
-		_light.intensity = pulseCurve.Evaluate(S) * _start;
+		_light.intensity = pulseCurve.Evaluate(progress) * _startIntensity;
 	}
 	
 	void Update()
