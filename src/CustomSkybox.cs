@@ -31,22 +31,22 @@ public class CustomSkybox : MonoBehaviour
         }
 
         ((MeshRenderer)myTransform.GetChild(0).GetComponent(typeof(MeshRenderer))).material.mainTexture
-            = skybox.GetTexture("_BackTex") as Texture;
+            = skybox.GetTexture("_BackTex");
 
         ((MeshRenderer)myTransform.GetChild(1).GetComponent(typeof(MeshRenderer))).material.mainTexture
-            = skybox.GetTexture("_FrontTex") as Texture;
+            = skybox.GetTexture("_FrontTex");
 
         ((MeshRenderer)myTransform.GetChild(2).GetComponent(typeof(MeshRenderer))).material.mainTexture
-            = skybox.GetTexture("_DownTex") as Texture;
+            = skybox.GetTexture("_DownTex");
 
         ((MeshRenderer)myTransform.GetChild(3).GetComponent(typeof(MeshRenderer))).material.mainTexture
-            = skybox.GetTexture("_UpTex") as Texture;
+            = skybox.GetTexture("_UpTex");
 
         ((MeshRenderer)myTransform.GetChild(4).GetComponent(typeof(MeshRenderer))).material.mainTexture
-            = skybox.GetTexture("_RightTex") as Texture;
+            = skybox.GetTexture("_RightTex");
 
         ((MeshRenderer)myTransform.GetChild(5).GetComponent(typeof(MeshRenderer))).material.mainTexture
-            = skybox.GetTexture("_LeftTex") as Texture;
+            = skybox.GetTexture("_LeftTex");
 
     }
     
