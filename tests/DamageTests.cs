@@ -2,7 +2,7 @@ using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 using Xunit;
 
-public class J13DamageTests
+public class DamageTests
 {
 	[Fact]
 	public void HitsDrainTheShieldThatRefillsThenHealthAndTheShipTumblesToItsDeath()

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using A = InputAction.Action;
 
-public class J09InputTests
+public class InputTests
 {
 	static int rolls;
 

@@ -3,7 +3,7 @@ using HutongGames.PlayMaker;
 using UnityEngine;
 using Xunit;
 
-public class J10WeaponTests
+public class WeaponTests
 {
 	// The ship aiming at an enemy 50 ahead, the weapon in its main slot.
 	static Weapon Ship(Weapon weapon, out Enemy enemy)

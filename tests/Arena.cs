@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
-// Scene parts of the J9–J13 tests: the first scene's managers (no boot screen), a pool, a hit
-// cache, a resolution setup, a camera; ships, enemies, weapons.
+// Scene parts of the input and combat tests: the first scene's managers (no boot screen), a pool,
+// a hit cache, a resolution setup, a camera; ships, enemies, weapons.
 static class Arena
 {
 	public static void Managers()

@@ -3,7 +3,7 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 using Xunit;
 
-public class J12AimTests
+public class AimTests
 {
 	// Auto-aim (aim point 8 ahead), aiming dot, a pulse gun.
 	static VectorAutoAim Ship(Difficulty difficulty, out UIWidget dot)

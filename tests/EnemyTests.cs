@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J11EnemyTests
+public class EnemyTests
 {
 	// An enemy 40 ahead facing the player; on top a turret: base, barrel, two guns.
 	static TurretEntity Turret(out GameObject player, out Transform barrel)
