@@ -25,7 +25,7 @@ public class BossTorpedoMotor : MonoBehaviour {
 	protected float					_maxSpeedSqr;
 	protected float					_elapsed;
 
-	protected AimAhead				_payerAimAhead;
+	protected AimAhead				_playerAimAhead;
 
 	protected float					_nextTargetTime;
 
@@ -43,8 +43,8 @@ public class BossTorpedoMotor : MonoBehaviour {
 		_transform	  = transform;
 		_maxSpeedSqr  = maxSpeed * maxSpeed;
 
-		_payerAimAhead = GameObject.FindGameObjectWithTag( "Player" ).GetComponent<AimAhead>();
-		_playerTransform = _payerAimAhead.transform;
+		_playerAimAhead = GameObject.FindGameObjectWithTag( "Player" ).GetComponent<AimAhead>();
+		_playerTransform = _playerAimAhead.transform;
 	}
 
 	private void Start(){

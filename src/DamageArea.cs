@@ -10,13 +10,13 @@ public class DamageArea : MonoBehaviour {
     }
 
 	void OnTriggerStay (Collider collider) {
-		Base obj = Manager<BaseCache>.Instance.GetCached(collider);
+		Base target = Manager<BaseCache>.Instance.GetCached(collider);
 
-		if(obj && obj.HealthCached)
+		if(target && target.HealthCached)
 		{
 			// Scaling by deltaTime turns the per-second rate into per-frame damage, e.g. 10 per
 			// second at 0.02 s gives 0.2.
-			obj.HealthCached.ApplyDamage( new Health.DamageInfo(damagePerSecond * Time.deltaTime, Health.DamageType.EXPLOSION) );
+			target.HealthCached.ApplyDamage( new Health.DamageInfo(damagePerSecond * Time.deltaTime, Health.DamageType.EXPLOSION) );
 		}
 	}
 }

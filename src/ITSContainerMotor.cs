@@ -58,8 +58,8 @@ public class ITSContainerMotor : MonoBehaviour {
 	protected float 			_rotSpeed;
 
 	private void Awake(){
-		GameObject	giteCameraWagon  = GameObject.FindWithTag( "CameraWagon" );
-		_wagonTransform				 = giteCameraWagon.transform;
+		GameObject	cameraWagon  = GameObject.FindWithTag( "CameraWagon" );
+		_wagonTransform				 = cameraWagon.transform;
 
 		GameObject	sceneWagon		 = GameObject.FindWithTag( "SceneWagon" );
 		if( sceneWagon != null ){
@@ -80,7 +80,7 @@ public class ITSContainerMotor : MonoBehaviour {
 
 		// Random.Range with ints excludes the max, so each axis is -1, 0 or 1: nine dispersion
 		// points, one of them the wagon centre.
-		Direction	= new Vector2( (float)Random.Range( -1, 2 ), (float)Random.Range( -1, 2 ) );
+		Direction	= new Vector2( Random.Range( -1, 2 ), Random.Range( -1, 2 ) );
 		_velocity	= ( transform.forward + Random.insideUnitSphere * 0.1f ) * disengageSpeed;
 		_elapsed	= 0f;
 

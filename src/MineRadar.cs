@@ -54,11 +54,11 @@ public class MineRadar : MonoBehaviour {
 				return;
 			}
 			
-			Vector3 targetPos	= _transform.position;
+			Vector3 position	= _transform.position;
 			//get target position
-			Vector3 target 		= _aimAhead.Intercept( targetPos, maxSpeed );
+			Vector3 target 		= _aimAhead.Intercept( position, maxSpeed );
 
-			Vector3 direction	= ( target - targetPos ).normalized;
+			Vector3 direction	= ( target - position ).normalized;
 			_velocity			= _velocity + direction * acceleration * Time.deltaTime;
 
 			Vector3 desiredHeading	= _velocity.normalized;
@@ -106,6 +106,6 @@ public class MineRadar : MonoBehaviour {
     }
 
 	protected bool OcclusionCheck(){
-		return !Physics.Linecast( _transform.position, _targetTransform.position, (int)occlusionMask );
+		return !Physics.Linecast( _transform.position, _targetTransform.position, occlusionMask );
 	}
 }
