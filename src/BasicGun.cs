@@ -51,15 +51,15 @@ public class BasicGun : Weapon
         while( _isShooting ) {
             Base target = AimController.Target;
             if( target ) {
-                float enterySpeed = VelocityMeter.Speed;
+                float shooterSpeed = VelocityMeter.Speed;
                 Vector3 bulletPos = TransformCached.position;
                 // Bullet speed adds the shooter's own speed, since the bullet inherits it.
-                Vector3 predictPos = target.AimAhead.Intercept( bulletPos, enterySpeed + bulletPrefab.currentSpeed );
+                Vector3 predictPos = target.AimAhead.Intercept( bulletPos, shooterSpeed + bulletPrefab.currentSpeed );
                 predictPos += UnityEngine.Random.insideUnitSphere * aimDispersion;
                 var bullet = ObjectPoolManager.CreatePooled( _bulletPrefabGo, bulletPos, Quaternion.LookRotation( ( predictPos  - bulletPos ) ) );
                 // Adds the shooter's speed along the aim direction on top of the bullet's own
                 // speed.
-                bullet.GetComponent<Rigidbody>().AddForce( ( predictPos  - bulletPos ).normalized * enterySpeed, ForceMode.VelocityChange );
+                bullet.GetComponent<Rigidbody>().AddForce( ( predictPos  - bulletPos ).normalized * shooterSpeed, ForceMode.VelocityChange );
                 _soundPlayer.Play( true );
             } else {
                 // Losing the target ends the loop; a later Shoot call starts a new one.

@@ -88,9 +88,9 @@ public class SwarmMissleLauncher : Weapon
 			List<KeyValuePair<Collider, float>> colliders = new List<KeyValuePair<Collider, float>>();
 
 			// get colliders
-			Collider[] objs = Physics.OverlapSphere (_transform.position, viewDistance, enemyMask);
+			Collider[] inRange = Physics.OverlapSphere (_transform.position, viewDistance, enemyMask);
 
-			foreach (Collider col in objs)
+			foreach (Collider col in inRange)
 			{
 				Enemy enemy = col.GetComponent<Enemy>();
 				

@@ -38,7 +38,7 @@ public class SwarmTorpedoLauncher : Weapon
 	{
 		// The transform is rotated temporarily for each shot and then restored to this saved
 		// rotation.
-		Vector3 initialCmDir = _transform.localEulerAngles;
+		Vector3 initialAngles = _transform.localEulerAngles;
 		
 		for(int i = 0; i < shotsNumber; i++)
 		{
@@ -46,7 +46,7 @@ public class SwarmTorpedoLauncher : Weapon
 			// and -20 degrees.
 			_transform.Rotate(new Vector3(0, Mathf.Ceil((i+1)/2)*angleBetweenSwarmShots*Mathf.Pow(-1, (i+1)), 0));
 			GameObject torpedo = ObjectPoolManager.CreatePooled (torpedoPrefab, _transform.position, _transform.rotation);
-			_transform.localEulerAngles = initialCmDir;
+			_transform.localEulerAngles = initialAngles;
 			
 			GuidedMissle gm = torpedo.GetComponent<GuidedMissle> ();
 			

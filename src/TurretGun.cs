@@ -68,10 +68,10 @@ public class TurretGun : Base
 		// If velocity is assigned - add the speed to bullet direction
 		if (_velocityMeter) 
 		{
-			Base rb = Manager<BaseCache>.Instance.GetCached(shot);
+			Base cached = Manager<BaseCache>.Instance.GetCached(shot);
 			// This adds the carrier's speed along the shot line. It needs the pooled bullet to be
 			// cached with a Rigidbody.
-			rb.RigidbodyCached.AddForce(_velocityMeter.Speed * shotDirection.normalized, ForceMode.VelocityChange);
+			cached.RigidbodyCached.AddForce(_velocityMeter.Speed * shotDirection.normalized, ForceMode.VelocityChange);
 		}
 
 		foreach(var muzzle in muzzles)

@@ -146,7 +146,7 @@ public abstract class Weapon : Base
 	{
 		// The hull is read from the "shipBodyId" preference. Any hull except "ShipLV1" gets the
 		// upgraded mesh and glow.
-		if (PlayerPrefs.GetString ("shipBodyId") != LV1_HULL)
+		if (PlayerPrefs.GetString (PersistentGameStateManager.SHIP_BODY_ID) != LV1_HULL)
 		{
 			//Replace main gun mesh
 			if (isLV1Weapon && lv2Replacement != null)
