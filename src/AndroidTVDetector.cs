@@ -8,14 +8,14 @@ public class AndroidTVDetector : MonoBehaviour {
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 
-		AndroidJavaClass jcConhost = new AndroidJavaClass("android.content.Context");
-		AndroidJavaObject uiModeService = jcConhost.GetStatic<AndroidJavaObject>("UI_MODE_SERVICE");
+		AndroidJavaClass contextClass = new AndroidJavaClass("android.content.Context");
+		AndroidJavaObject uiModeService = contextClass.GetStatic<AndroidJavaObject>("UI_MODE_SERVICE");
 		
-		AndroidJavaObject objResult = jo.Call<AndroidJavaObject>("getSystemService", uiModeService);
+		AndroidJavaObject uiModeManager = jo.Call<AndroidJavaObject>("getSystemService", uiModeService);
 
 		// Compares the current UI mode type with Configuration.UI_MODE_TYPE_TELEVISION; any other
 		// mode records the device as not a TV.
-		int uiMode = objResult.Call<int>("getCurrentModeType");
+		int uiMode = uiModeManager.Call<int>("getCurrentModeType");
 
 		AndroidJavaClass configurationClass = new AndroidJavaClass("android.content.res.Configuration");
 		int modeType = configurationClass.GetStatic<int>("UI_MODE_TYPE_TELEVISION");

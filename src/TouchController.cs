@@ -125,15 +125,15 @@ public class TouchController : InputController
 		if(Input.touchCount > 0 ){
 			if(!_axisTouch)
 			{
-				foreach(Touch dirt in Input.touches)
+				foreach(Touch touch in Input.touches)
 				{
-					if(_pixelTouchZone.Contains(dirt.position))
+					if(_pixelTouchZone.Contains(touch.position))
 					{
 						_axisTouch = true;
-						t = dirt;
+						t = touch;
 						// Starting one frame's delta back makes the first frame output this
 						// frame's movement instead of zero.
-						_referencePoint = (t.position-dirt.deltaPosition);
+						_referencePoint = (t.position-touch.deltaPosition);
 						_fingerId = t.fingerId;
 						break;
 					}
@@ -145,11 +145,11 @@ public class TouchController : InputController
 				// reported.
 				_axisTouch=false;
 
-				foreach(Touch dirt in Input.touches)
+				foreach(Touch touch in Input.touches)
 				{
-					if(dirt.fingerId == _fingerId)
+					if(touch.fingerId == _fingerId)
 					{
-						t = dirt;
+						t = touch;
 						_axisTouch = true;
 					}
 				}
@@ -161,7 +161,7 @@ public class TouchController : InputController
 		if(_axisTouch && _pixelTouchZone.Contains(t.position)){
 			// For example, a 16 px offset with sensitivity 10, dpi 160 and factor 1 gives
 			// 16*10/160 = 1. Longer results are clamped to length 1.
-			toReturn = (Vector3)((t.position-_referencePoint)*sensitivity*_invDpi*_userSensFactor);
+			toReturn = (t.position-_referencePoint)*sensitivity*_invDpi*_userSensFactor;
 			if(toReturn.sqrMagnitude>1)
 				toReturn.Normalize();
 

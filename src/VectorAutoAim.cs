@@ -149,8 +149,8 @@ public class VectorAutoAim : AimController
 			}
 
 			// Iterate over all colliders in the scene
-			Collider[] objs = Physics.OverlapSphere (_transform.position + _transform.forward*distance*aimOffset, viewDistance, enemyLayerMask);
-			foreach (Collider col in objs)
+			Collider[] colliders = Physics.OverlapSphere (_transform.position + _transform.forward*distance*aimOffset, viewDistance, enemyLayerMask);
+			foreach (Collider col in colliders)
 			{
 				// Find the most suitable
 				CheckCollider(col);
