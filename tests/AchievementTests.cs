@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class J27AchievementTests
+public class AchievementTests
 {
     GameObject _menu, _subMenu, _reset;
 

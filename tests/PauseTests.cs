@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class J08PauseTests
+public class PauseTests
 {
     GameObject _menu, _skip, _buttons, _resume;
     UILabel _score;

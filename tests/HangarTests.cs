@@ -4,7 +4,7 @@ using Xunit;
 using Slot = WeaponSlot.SlotType;
 using Dir = GridButton.SlideDirection;
 
-public class J05HangarTests
+public class HangarTests
 {
 	static NewHangarController hangar;
 	static BuyButtonPC buyPC;

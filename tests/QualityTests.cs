@@ -15,7 +15,7 @@ public static class Issue5
     }
 }
 
-public class J07QualityTests
+public class QualityTests
 {
     GameObject _low, _ultra, _sparks;
     MeshRenderer _hull;

@@ -51,7 +51,7 @@ static class I4
 	public static float X(string level) => GameObject.Find(level).transform.localPosition.x;
 }
 
-public class J02SavedProgressTests
+public class SavedProgressTests
 {
 	static PersistentGameStateManager State => I4.State;
 

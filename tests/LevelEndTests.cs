@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class J26LevelEndTests
+public class LevelEndTests
 {
     GameObject _end;
     UILabel _bonus, _upgrades;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J04LevelSelectTests
+public class LevelSelectTests
 {
 	static LevelListController strip;
 	static GameObject hangar;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class J03LevelLoadingTests
+public class LevelLoadingTests
 {
 	static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
 	static LevelManager Levels => PersistentManager<LevelManager>.Instance;

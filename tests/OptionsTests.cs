@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Option = OptionsManager.Option;
 
-public class J06OptionsTests
+public class OptionsTests
 {
 	static UIToggle dialogues, leftHand;
 	static UISlider sensitivity;

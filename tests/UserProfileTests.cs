@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J34UserProfileTests
+public class UserProfileTests
 {
     static string UserId()
     {
