@@ -8,7 +8,7 @@ public class AchievementTests
 
     void Scene(int achievement)
     {
-        Issue5.Level("LV1", () =>
+        LoadedLevel.Level("LV1", () =>
         {
             var te = new GameObject("Achievement").AddComponent<TECompleteAchievement>();
             var timeline = new GameObject("Timeline").AddComponent<TimelineManager>();

@@ -12,12 +12,12 @@ public class HangarTests
 	static HoveredItem details;
 	static Dictionary<Dir, GridButton> grids;
 
-	static UISprite Sprite(string name, Transform parent) => I4.Add<UISprite>(name, parent);
-	static UILabel Label(string name, Transform parent) => I4.Add<UILabel>(name, parent);
+	static UISprite Sprite(string name, Transform parent) => MenuScene.Add<UISprite>(name, parent);
+	static UILabel Label(string name, Transform parent) => MenuScene.Add<UILabel>(name, parent);
 
 	static HangarWeaponSlot Row(Slot slot, GameObject tile)
 	{
-		var row = I4.Add<HangarWeaponSlot>(slot + "Row");
+		var row = MenuScene.Add<HangarWeaponSlot>(slot + "Row");
 		row.slotType = slot;
 		row.weaponTemplate = tile;
 		row.buy = buyPC;
@@ -32,26 +32,26 @@ public class HangarTests
 	static void Build()
 	{
 		Fresh.Start();
-		I4.Boot(() => {
-			I4.Weapon("Plasma Cannon", "plasma", Slot.MAIN);
-			I4.Weapon("Rocket Pod", "rocket", Slot.LEFT);
+		MenuScene.Boot(() => {
+			MenuScene.Weapon("Plasma Cannon", "plasma", Slot.MAIN);
+			MenuScene.Weapon("Rocket Pod", "rocket", Slot.LEFT);
 			Object.FindObjectOfType<LocalizationManager>().entries = new List<LocalizationManager.Entry> {
 				new LocalizationManager.Entry { code = "plasma_NAME", texts = new[] { "Plasma" } } };
-			hangar = I4.Add<NewHangarController>("Hangar");
-			buyPC = I4.Add<BuyButtonPC>("BuyPC");
+			hangar = MenuScene.Add<NewHangarController>("Hangar");
+			buyPC = MenuScene.Add<BuyButtonPC>("BuyPC");
 			buyPC.menuWeaponSelect = hangar.gameObject;
-			buyPC.labelBuy = I4.Go("Buy", buyPC.transform);
-			buyPC.labelEquip = I4.Go("Equip", buyPC.transform);
+			buyPC.labelBuy = MenuScene.Go("Buy", buyPC.transform);
+			buyPC.labelEquip = MenuScene.Go("Equip", buyPC.transform);
 			buyPC.labelEquipped = Label("Equipped", buyPC.transform);
 			buyPC.labelLocked = Label("Locked", buyPC.transform);
-			Label("Label", I4.Go("Price", buyPC.transform).transform);
+			Label("Label", MenuScene.Go("Price", buyPC.transform).transform);
 			buyPC.gameObject.AddComponent<ButtonInputMapper>();
-			details = I4.Add<HoveredItem>("Details");
+			details = MenuScene.Add<HoveredItem>("Details");
 			details.buyButton = buyPC;
 			Sprite("Texture", details.transform);
 			Sprite("Stats", details.transform);
-			Label("Label", I4.Go("Name", details.transform).transform);
-			buy = I4.Add<BuyButton>("Buy");
+			Label("Label", MenuScene.Go("Name", details.transform).transform);
+			buy = MenuScene.Add<BuyButton>("Buy");
 			buy.menuWeaponSelect = hangar.gameObject;
 			buy.backgroundEnabled = Sprite("On", buy.transform);
 			buy.backgroundDisabled = Sprite("Off", buy.transform);
@@ -60,7 +60,7 @@ public class HangarTests
 			buy.labelEquip = Label("Equip", t);
 			buy.labelEquipped = Label("Equipped", t);
 			buy.labelLocked = buy.dependency2WarningLabel = Label("Locked", t);
-			buy.controllerIcon = I4.Go("Pad", buy.transform);
+			buy.controllerIcon = MenuScene.Go("Pad", buy.transform);
 			var tile = Engine.Prefab("Tile");
 			tile.AddComponent<HangarWeaponTemplate>();
 			foreach (string part in new[] { "WeaponTexture", "HoverTexture", "EquipedTexture", "WeaponTextureUnlocked", "WeaponTextureLocked" })
@@ -70,17 +70,17 @@ public class HangarTests
 			hangar.buyButton = buy;
 			grids = new Dictionary<Dir, GridButton>();
 			foreach (Dir direction in System.Enum.GetValues(typeof(Dir))) {
-				var grid = grids[direction] = I4.Add<GridButton>(direction.ToString());
+				var grid = grids[direction] = MenuScene.Add<GridButton>(direction.ToString());
 				grid.slideDirection = direction;
 				grid.menuWeaponSelect = hangar.gameObject;
 			}
 		});
-		I4.State.InitGameState();
+		MenuScene.State.InitGameState();
 		Engine.Frame();
 	}
 
 	static string Shown => hangar.CurrentWeaponInMenu.WeapoinId;
-	static string Main => I4.State.GetCurrentWeaponId(Slot.MAIN);
+	static string Main => MenuScene.State.GetCurrentWeaponId(Slot.MAIN);
 	static float Marker(string tile) => GameObject.Find(tile).transform.Find("EquipedTexture").GetComponent<UISprite>().alpha;
 
 	[Fact]
@@ -91,16 +91,16 @@ public class HangarTests
 		Assert.True(buyPC.labelEquipped.gameObject.activeSelf);
 		Assert.True(buy.backgroundDisabled.gameObject.activeSelf && !buy.controllerIcon.activeSelf);
 
-		I4.Press(Grid(Dir.NEXT));
+		MenuScene.Press(Grid(Dir.NEXT));
 		Assert.Equal("Plasma", details.transform.Find("Name").GetComponentInChildren<UILabel>().text);
 		Assert.Equal("plasma_shop", details.transform.Find("Texture").GetComponent<UISprite>().spriteName);
 		Assert.False(buyPC.transform.Find("Price").gameObject.activeSelf);
 		Assert.True(buyPC.labelEquip.activeSelf && !buyPC.labelEquipped.gameObject.activeSelf);
 		Assert.True(buy.labelEquip.gameObject.activeSelf && buy.controllerIcon.activeSelf);
 
-		I4.Press(buyPC, true);
+		MenuScene.Press(buyPC, true);
 		Assert.Equal("laser", Main);
-		I4.Press(buyPC);
+		MenuScene.Press(buyPC);
 		Assert.Equal("plasma", Main);
 		Assert.True(buyPC.labelEquipped.gameObject.activeSelf && buy.labelEquipped.gameObject.activeSelf);
 		Engine.Run(.5f);
@@ -109,10 +109,10 @@ public class HangarTests
 
 		GameObject.Find("laser").SendMessage("OnHover", true);
 		Assert.Equal("laser", Shown);
-		I4.Press(buy);
+		MenuScene.Press(buy);
 		Assert.Equal("laser", Main);
 		GameObject.Find("plasma").SendMessage("OnHover", true);
-		I4.Press(GameObject.Find("plasma").transform);
+		MenuScene.Press(GameObject.Find("plasma").transform);
 		Assert.Equal("plasma", Main);
 		Assert.Empty(Engine.Errors);
 	}
@@ -125,9 +125,9 @@ public class HangarTests
 	public void GridButtonsPageForwardOrBackAndStopAtTheEnds(Dir direction, int page)
 	{
 		Build();
-		I4.Press(Grid(page == 1 ? Dir.PREV : Dir.NEXT));
-		I4.Press(Grid(direction));
-		I4.Press(Grid(direction));
+		MenuScene.Press(Grid(page == 1 ? Dir.PREV : Dir.NEXT));
+		MenuScene.Press(Grid(direction));
+		MenuScene.Press(Grid(direction));
 		Assert.Equal(page == 1 ? "plasma" : "laser", Shown);
 	}
 
@@ -140,10 +140,10 @@ public class HangarTests
 		Assert.Equal(Slot.LEFT, hangar.CurrentMenuSlotType);
 		Assert.Equal("rocket", Shown);
 		Assert.True(buyPC.labelEquip.activeSelf);
-		I4.Press(left.transform);
+		MenuScene.Press(left.transform);
 		Assert.Equal(1, left.GetComponent<UIPlaySound>().playCount);
-		I4.Press(buyPC);
-		Assert.Equal("rocket", I4.State.GetCurrentWeaponId(Slot.LEFT));
+		MenuScene.Press(buyPC);
+		Assert.Equal("rocket", MenuScene.State.GetCurrentWeaponId(Slot.LEFT));
 		Assert.Equal("laser", Main);
 	}
 

@@ -11,7 +11,7 @@ public class LevelEndTests
     /// <summary>The level with the player and a timeline whose end-of-level event T comes at 0.1 s.</summary>
     void Level<T>(string level) where T : TimelineEvent
     {
-        Issue5.Level(level, () =>
+        LoadedLevel.Level(level, () =>
         {
             var player = new GameObject("Player") { tag = "Player" };
             player.transform.SetParent(new GameObject("Wagon").transform);

@@ -11,7 +11,7 @@ public class LevelLoadingTests
 	/// <summary>Presses the button (release unless down) and runs the frame at whose end a load happens.</summary>
 	static string Load(Component button, bool down = false)
 	{
-		I4.Press(button, down);
+		MenuScene.Press(button, down);
 		Engine.Frame();
 		return Application.loadedLevelName;
 	}
@@ -19,25 +19,25 @@ public class LevelLoadingTests
 	static void Scenes()
 	{
 		Engine.AddLevel("LV1", () => {
-			I4.Add<LoadNextLevelButton>("Next");
-			I4.Add<LoadLevelButton>("Retry");
-			var fade = I4.Add<UISprite>("Fade");
+			MenuScene.Add<LoadNextLevelButton>("Next");
+			MenuScene.Add<LoadLevelButton>("Retry");
+			var fade = MenuScene.Add<UISprite>("Fade");
 			fade.enabled = false;
 			fade.gameObject.AddComponent<LevelLoadingFadeOut>();
 		});
 		Engine.AddLevel("LV2", () => {
-			I4.Add<LoadNextLevelButton>("Next");
-			I4.Add<RestartLevelButton>("Restart");
-			var toMenu = I4.Add<LoadLevelButton>("ToMenu");
+			MenuScene.Add<LoadNextLevelButton>("Next");
+			MenuScene.Add<RestartLevelButton>("Restart");
+			var toMenu = MenuScene.Add<LoadLevelButton>("ToMenu");
 			toMenu.levelToLoad = "Menu";
-			toMenu.confirmationBox = I4.Go("Box", null, false).AddComponent<GenericConfirmationBox>();
-			EventDelegate.Add(I4.Add<UIButton>("Yes", toMenu.confirmationBox.transform).onClick, toMenu.confirmationBox.Confirm);
+			toMenu.confirmationBox = MenuScene.Go("Box", null, false).AddComponent<GenericConfirmationBox>();
+			EventDelegate.Add(MenuScene.Add<UIButton>("Yes", toMenu.confirmationBox.transform).onClick, toMenu.confirmationBox.Confirm);
 		});
 		Engine.AddLevel("Menu", () => {
-			var strip = I4.Strip();
-			I4.Add<LoadNewestLevelButton>("Continue");
-			I4.Add<MenuLoadLevelButton>("Play").menuLevelList = strip.gameObject;
-			var prev = I4.Add<LevelSlideButton>("Prev");
+			var strip = MenuScene.Strip();
+			MenuScene.Add<LoadNewestLevelButton>("Continue");
+			MenuScene.Add<MenuLoadLevelButton>("Play").menuLevelList = strip.gameObject;
+			var prev = MenuScene.Add<LevelSlideButton>("Prev");
 			prev.menuLevelList = strip.gameObject;
 			prev.slideDirection = LevelSlideButton.SlideDirection.PREV;
 		});
@@ -48,17 +48,17 @@ public class LevelLoadingTests
 	{
 		Fresh.Start();
 		StartFirstGameButton start = null;
-		I4.Boot(() => start = I4.Add<StartFirstGameButton>("NewGame"));
+		MenuScene.Boot(() => start = MenuScene.Add<StartFirstGameButton>("NewGame"));
 		Scenes();
 		Assert.Equal("", Load(start, true));
 		Assert.Equal("LV1", Load(start));
-		Assert.True(I4.State.GameIsContinued);
+		Assert.True(MenuScene.State.GameIsContinued);
 		var retry = Find<LoadLevelButton>();
 		Assert.Equal("LV1", Load(retry));
 		Assert.NotSame(retry, Find<LoadLevelButton>());
 
 		var fade = GameObject.Find("Fade").GetComponent<UISprite>();
-		I4.Press(Find<LoadNextLevelButton>());
+		MenuScene.Press(Find<LoadNextLevelButton>());
 		Assert.True(fade.enabled);
 		Engine.Frame();
 		Assert.Equal("LV2", Levels.CurrentLevel);
@@ -75,12 +75,12 @@ public class LevelLoadingTests
 		Engine.Frame();
 		Assert.Equal("Menu", Application.loadedLevelName);
 
-		I4.State.NewestUnlockedLevelName = "LV2";
+		MenuScene.State.NewestUnlockedLevelName = "LV2";
 		Assert.Equal("LV2", Load(Find<LoadNewestLevelButton>()));
 		Levels.LoadMenu();
 		Engine.Frame();
 		Engine.Frame();
-		I4.Press(Find<LevelSlideButton>());
+		MenuScene.Press(Find<LevelSlideButton>());
 		Assert.Equal("LV1", Load(Find<MenuLoadLevelButton>(), true));
 		Assert.Contains("START_LEVEL LEVEL=LV1", Logged);
 		Assert.Empty(Engine.Errors);
@@ -90,13 +90,13 @@ public class LevelLoadingTests
 	public void TheLoaderLabelBlinksWhilePausedAndATapResumesAndFadesTheLoaderOut()
 	{
 		Fresh.Start();
-		I4.Boot(() => Object.FindObjectOfType<LocalizationManager>().entries = new List<LocalizationManager.Entry> {
+		MenuScene.Boot(() => Object.FindObjectOfType<LocalizationManager>().entries = new List<LocalizationManager.Entry> {
 			new LocalizationManager.Entry { code = "TAP", texts = new[] { "Tap to continue" } } });
 		Engine.AddLevel("LV1", () => {
-			var root = I4.Go("LoaderRoot");
-			I4.Add<UILabel>("Label", root.transform).gameObject.AddComponent<LevelLoaderLabel>().loadedTextCode = "TAP";
-			I4.Add<UISprite>("Bg", root.transform);
-			I4.Add<TapToContinue>("Tap", root.transform).currentLevelRoot = root;
+			var root = MenuScene.Go("LoaderRoot");
+			MenuScene.Add<UILabel>("Label", root.transform).gameObject.AddComponent<LevelLoaderLabel>().loadedTextCode = "TAP";
+			MenuScene.Add<UISprite>("Bg", root.transform);
+			MenuScene.Add<TapToContinue>("Tap", root.transform).currentLevelRoot = root;
 		});
 		Levels.LoadLevel("LV1");
 		Engine.Frame();
@@ -107,9 +107,9 @@ public class LevelLoadingTests
 		Engine.Run(.25f);
 		Assert.InRange(text.alpha, .1f, .9f);
 
-		I4.Press(Find<TapToContinue>(), true);
+		MenuScene.Press(Find<TapToContinue>(), true);
 		Assert.Equal(0f, Time.timeScale);
-		I4.Press(Find<TapToContinue>());
+		MenuScene.Press(Find<TapToContinue>());
 		Assert.Equal(1f, Time.timeScale);
 		Engine.Run(.5f);
 		Assert.InRange(Find<UISprite>().alpha, .01f, .99f);
@@ -122,10 +122,10 @@ public class LevelLoadingTests
 	public void CreditsReturnToTheMenuWhenTheirAnimationEnds()
 	{
 		Fresh.Start();
-		I4.Boot();
+		MenuScene.Boot();
 		Engine.AddLevel("Menu", () => { });
 		Engine.AddLevel("Credits", () => {
-			var credits = I4.Go("Credits");
+			var credits = MenuScene.Go("Credits");
 			credits.AddComponent<Animation>().AddClip("CreditsAnimation", 2f);
 			credits.AddComponent<PlayEndGameCredits>();
 		});
@@ -143,13 +143,13 @@ public class LevelLoadingTests
 	{
 		Fresh.Start();
 		MenuOpenButton open = null;
-		I4.Boot(() => {
-			open = I4.Add<MenuOpenButton>("Open");
-			open.thisMenu = I4.Go("Main");
-			open.subMenu = I4.Go("Options", null, false);
+		MenuScene.Boot(() => {
+			open = MenuScene.Add<MenuOpenButton>("Open");
+			open.thisMenu = MenuScene.Go("Main");
+			open.subMenu = MenuScene.Go("Options", null, false);
 			open.triggerKey = KeyCode.Escape;
 		});
-		I4.Press(open);
+		MenuScene.Press(open);
 		Assert.True(open.subMenu.activeSelf && !open.thisMenu.activeSelf);
 		open.subMenu.SetActive(false);
 		Input.SetKey(KeyCode.Escape, true);

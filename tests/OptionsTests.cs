@@ -10,7 +10,7 @@ public class OptionsTests
 
 	static UIToggle Box(Option option)
 	{
-		var box = I4.Add<UIToggle>(option.ToString());
+		var box = MenuScene.Add<UIToggle>(option.ToString());
 		box.gameObject.AddComponent<OptionCheckBox>().option = option;
 		return box;
 	}
@@ -19,8 +19,8 @@ public class OptionsTests
 	{
 		dialogues = Box(Option.B_DIALOGUES);
 		leftHand = Box(Option.B_LEFT_HAND_STEER);
-		sensitivity = I4.Add<UISlider>("Sensitivity");
-		sensitivity.thumb = I4.Go("Thumb", sensitivity.transform).transform;
+		sensitivity = MenuScene.Add<UISlider>("Sensitivity");
+		sensitivity.thumb = MenuScene.Go("Thumb", sensitivity.transform).transform;
 		sensitivity.gameObject.AddComponent<OptionSlider>().option = Option.F_SENSITIVTY;
 	}
 
@@ -28,16 +28,16 @@ public class OptionsTests
 	public void CheckBoxesAndSlidersStoreTheirOptionsAndListenersHearTheChange()
 	{
 		Fresh.Start();
-		I4.Boot(Options);
+		MenuScene.Boot(Options);
 		Assert.True(dialogues.value && !leftHand.value);
 		Assert.Equal(.5f, sensitivity.value);
 		var heard = new List<string>();
-		I4.Options.OptionChanged += (opt, val) => heard.Add(opt + (val is bool ? "=" + val : ""));
+		MenuScene.Options.OptionChanged += (opt, val) => heard.Add(opt + (val is bool ? "=" + val : ""));
 
 		sensitivity.thumb.localPosition = new Vector3(12.7f, -3.2f, 0f);
 		sensitivity.value = .8f;
 		Assert.Equal(new Vector3(12f, -3f, 0f), sensitivity.thumb.localPosition);
-		I4.Options.SetBool(Option.B_LEFT_HAND_STEER, true);
+		MenuScene.Options.SetBool(Option.B_LEFT_HAND_STEER, true);
 		Assert.True(leftHand.value);
 		dialogues.gameObject.SendMessage("OnClick");
 		leftHand.gameObject.SendMessage("OnClick");
@@ -47,14 +47,14 @@ public class OptionsTests
 
 		Engine.Quit();
 		Engine.Reset();
-		I4.Boot(Options);
+		MenuScene.Boot(Options);
 		Assert.False(dialogues.value || leftHand.value);
 		Assert.Equal(.8f, sensitivity.value, 4);
 		dialogues.gameObject.SendMessage("OnClick");
 		Assert.Equal(1, PlayerPrefs.GetInt("B_DIALOGUES", 0));
 		Object.Destroy(dialogues.gameObject);
 		Engine.Frame();
-		I4.Options.SetBool(Option.B_DIALOGUES, false);
+		MenuScene.Options.SetBool(Option.B_DIALOGUES, false);
 		Assert.True(dialogues.value);
 		Assert.Empty(Engine.Errors);
 	}
@@ -65,17 +65,17 @@ public class OptionsTests
 		Fresh.Start();
 		StandaloneControls controls = null;
 		SlideButton next = null;
-		I4.Boot(() => {
-			controls = I4.Add<StandaloneControls>("Controls");
-			controls.keyboard = I4.Go("Keyboard", controls.transform);
-			controls.gamepad = I4.Go("Gamepad", controls.transform);
-			var help = I4.Add<ShowControlsCOntroller>("Help");
-			help.buttonNext = next = I4.Add<SlideButton>("Next", help.transform);
-			next.pageToHide = I4.Go("Page1", help.transform);
-			next.pageToShow = I4.Go("Page2", help.transform, false);
+		MenuScene.Boot(() => {
+			controls = MenuScene.Add<StandaloneControls>("Controls");
+			controls.keyboard = MenuScene.Go("Keyboard", controls.transform);
+			controls.gamepad = MenuScene.Go("Gamepad", controls.transform);
+			var help = MenuScene.Add<ShowControlsCOntroller>("Help");
+			help.buttonNext = next = MenuScene.Add<SlideButton>("Next", help.transform);
+			next.pageToHide = MenuScene.Go("Page1", help.transform);
+			next.pageToShow = MenuScene.Go("Page2", help.transform, false);
 		});
 		Assert.True(controls.keyboard.activeSelf && !controls.gamepad.activeSelf);
-		I4.Press(next);
+		MenuScene.Press(next);
 		Assert.True(next.pageToShow.activeSelf && !next.pageToHide.activeSelf);
 
 		Input.SetJoystickNames("Gamepad");

@@ -11,7 +11,7 @@ public class PauseTests
 
     void Scene()
     {
-        Issue5.Level("LV1", () =>
+        LoadedLevel.Level("LV1", () =>
         {
             var hud = new GameObject("HUD").AddComponent<TEHUDVisibility>();
             hud.hudPanel = hud.gameObject.AddComponent<UIPanel>();

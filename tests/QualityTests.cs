@@ -4,7 +4,7 @@ using Xunit;
 using Q = QualityManager.QualityLevel;
 
 /// <summary>The first scene, then the level built by build loaded through LevelManager.</summary>
-public static class Issue5
+public static class LoadedLevel
 {
     public static void Level(string name, System.Action build)
     {
@@ -23,7 +23,7 @@ public class QualityTests
 
     void Scene(bool wagon = true, bool forceUltra = false)
     {
-        Issue5.Level("LV1", () =>
+        LoadedLevel.Level("LV1", () =>
         {
             var cam = new GameObject("Wagon") { tag = wagon ? "CameraWagon" : "Untagged" };
             cam.AddComponent<Camera>();
@@ -122,7 +122,7 @@ public class QualityTests
         var curve = new AnimationCurve();
         FastBloom bloom = null;
         MobileCC cc = null;
-        Issue5.Level(level, () =>
+        LoadedLevel.Level(level, () =>
         {
             var cam = new GameObject("Cam");
             cam.AddComponent<Camera>();

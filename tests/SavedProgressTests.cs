@@ -3,8 +3,8 @@ using Slot = WeaponSlot.SlotType;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Scene parts of the J2–J6 tests.</summary>
-static class I4
+/// <summary>Scene parts of the menu, save and settings tests.</summary>
+static class MenuScene
 {
 	public static PersistentGameStateManager State => PersistentManager<PersistentGameStateManager>.Instance;
 	public static OptionsManager Options => PersistentManager<OptionsManager>.Instance;
@@ -53,13 +53,13 @@ static class I4
 
 public class SavedProgressTests
 {
-	static PersistentGameStateManager State => I4.State;
+	static PersistentGameStateManager State => MenuScene.State;
 
 	static ResetGameButton ResetButton()
 	{
-		var reset = I4.Add<ResetGameButton>("Reset");
-		reset.thisMenu = I4.Go("Options");
-		reset.subMenu = I4.Go("Main", null, false);
+		var reset = MenuScene.Add<ResetGameButton>("Reset");
+		reset.thisMenu = MenuScene.Go("Options");
+		reset.subMenu = MenuScene.Go("Main", null, false);
 		return reset;
 	}
 
@@ -68,15 +68,15 @@ public class SavedProgressTests
 	{
 		Fresh.Start();
 		ResetGameButton reset = null;
-		I4.Boot(() => { reset = ResetButton(); I4.Weapon("Plasma Cannon", "plasma", Slot.MAIN); });
+		MenuScene.Boot(() => { reset = ResetButton(); MenuScene.Weapon("Plasma Cannon", "plasma", Slot.MAIN); });
 		Engine.Frame();
-		I4.Press(reset);
+		MenuScene.Press(reset);
 		Assert.True(reset.subMenu.activeSelf && !reset.thisMenu.activeSelf);
 		Assert.Equal("laser", State.GetCurrentWeaponId(Slot.MAIN));
 		Assert.Equal(0, PlayerPrefs.GetInt("plasma_bought", -1));
 		Assert.Empty(CloudPrefs.Cloud);
 
-		I4.Options.SetBool(OptionsManager.Option.B_ICLOUD, true);
+		MenuScene.Options.SetBool(OptionsManager.Option.B_ICLOUD, true);
 		State.NewestUnlockedLevelName = "LV2";
 		State.SetLevelCompleted("LV1");
 		State.SetLevelScore("LV1", 500);
@@ -91,7 +91,7 @@ public class SavedProgressTests
 		Engine.Quit();
 
 		Engine.Reset();
-		I4.Boot(() => I4.Weapon("Plasma Cannon", "plasma", Slot.MAIN));
+		MenuScene.Boot(() => MenuScene.Weapon("Plasma Cannon", "plasma", Slot.MAIN));
 		Assert.Equal("LV2", State.NewestUnlockedLevelName);
 		Assert.True(State.IsLevelCompleted("LV1") && !State.IsLevelCompleted("LV2"));
 		Assert.Equal(500, State.GetTotalScore());
@@ -112,18 +112,18 @@ public class SavedProgressTests
 		Fresh.Start();
 		CloudPrefs.Cloud["LV1_completed"] = CloudPrefs.Cloud["LV2_levelUnlocked"] = "1";
 		ResetGameButton reset = null;
-		I4.Boot(() => reset = ResetButton());
-		I4.Press(reset, true);
+		MenuScene.Boot(() => reset = ResetButton());
+		MenuScene.Press(reset, true);
 		Assert.True(reset.thisMenu.activeSelf);
-		I4.Press(reset);
+		MenuScene.Press(reset);
 
 		Assert.False(State.IsLevelCompleted("LV1"));
 		Assert.Equal(0, PlayerPrefs.GetInt("LV2_levelUnlocked"));
 		Assert.Equal("1", CloudPrefs.Cloud["LV1_completed"]);
 		Assert.Contains("GAME_STATE_RESET", PersistentManager<AnalyticsManager>.Instance.LoggedEvents);
 		Engine.Reset();
-		I4.Boot();
-		Assert.False(I4.Options.GetBool(OptionsManager.Option.B_ICLOUD));
+		MenuScene.Boot();
+		Assert.False(MenuScene.Options.GetBool(OptionsManager.Option.B_ICLOUD));
 	}
 
 	[Fact]
@@ -134,8 +134,8 @@ public class SavedProgressTests
 		CloudPrefs.Cloud["LV1_score"] = "200";
 		CloudPrefs.Cloud["LV2_score"] = "900";
 		Application.platform = RuntimePlatform.Android;
-		I4.Boot(() => {
-			I4.Weapon("Plasma Cannon", "plasma", Slot.MAIN);
+		MenuScene.Boot(() => {
+			MenuScene.Weapon("Plasma Cannon", "plasma", Slot.MAIN);
 			Object.FindObjectOfType<GameCenterController>().achievementConfig.achievementConfig[0].googlePlayId = "CgkI_first";
 		});
 		State.SetLevelScore("LV1", 300);
@@ -155,28 +155,28 @@ public class SavedProgressTests
 		Fresh.Start();
 		LockAllLevelsButton lockAll = null;
 		UnlockAllLevelsButton unlockAll = null;
-		I4.Boot(() => {
-			var list = I4.Strip();
-			lockAll = I4.Add<LockAllLevelsButton>("Lock");
-			unlockAll = I4.Add<UnlockAllLevelsButton>("Unlock");
+		MenuScene.Boot(() => {
+			var list = MenuScene.Strip();
+			lockAll = MenuScene.Add<LockAllLevelsButton>("Lock");
+			unlockAll = MenuScene.Add<UnlockAllLevelsButton>("Unlock");
 			lockAll.menuLevelList = unlockAll.menuLevelList = list.gameObject;
 		});
 		State.InitLevelLockState();
 		State.NewestUnlockedLevelName = "LV2";
 		State.SetLevelCompleted("LV1");
 		Engine.Frame();
-		Assert.Equal(0f, I4.X("LV2"));
+		Assert.Equal(0f, MenuScene.X("LV2"));
 
-		I4.Press(unlockAll);
+		MenuScene.Press(unlockAll);
 		Assert.Equal(0, PlayerPrefs.GetInt("Menu_levelUnlocked"));
-		I4.Press(unlockAll, true);
+		MenuScene.Press(unlockAll, true);
 		Assert.Equal(1, PlayerPrefs.GetInt("Menu_levelUnlocked"));
 		Assert.Equal("LV1", State.NewestUnlockedLevelName);
-		Assert.Equal(0f, I4.X("LV1"));
+		Assert.Equal(0f, MenuScene.X("LV1"));
 		State.NewestUnlockedLevelName = "LV2";
 		Assert.Equal("LV1", State.NewestUnlockedLevelName);
 
-		I4.Press(lockAll, true);
+		MenuScene.Press(lockAll, true);
 		Assert.Equal(new[] { 1, 0 }, new[] { PlayerPrefs.GetInt("LV1_levelUnlocked"), PlayerPrefs.GetInt("LV2_levelUnlocked") });
 		Assert.False(State.IsLevelCompleted("LV1"));
 		Assert.Empty(Engine.Errors);
