@@ -31,11 +31,11 @@ public class MenuLoadLevelButton : MonoBehaviour {
         }
     }
 
-    void Press(string s, bool load) {
+    void Press(string level, bool load) {
         // Locked levels are ignored silently.
-        if (PersistentManager<PersistentGameStateManager>.Instance.IsLeveUnlocked(s) && load) {
-            PersistentManager<AnalyticsManager>.Instance.LogStartLevelEvent(s);
-            PersistentManager<LevelManager>.Instance.LoadLevel(s);
+        if (PersistentManager<PersistentGameStateManager>.Instance.IsLeveUnlocked(level) && load) {
+            PersistentManager<AnalyticsManager>.Instance.LogStartLevelEvent(level);
+            PersistentManager<LevelManager>.Instance.LoadLevel(level);
         }
     }
 }

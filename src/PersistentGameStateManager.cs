@@ -341,8 +341,8 @@ public class PersistentGameStateManager : PersistentManager<PersistentGameStateM
 
 	public bool IsLevelFailedAtLeastOnce(string levelName) {
 
-		int isLevelPlayed = PlayerPrefs.GetInt(levelName + LEVEL_FAILED_SUFFIX);
-		if (isLevelPlayed == 0) {
+		int isLevelFailed = PlayerPrefs.GetInt(levelName + LEVEL_FAILED_SUFFIX);
+		if (isLevelFailed == 0) {
 			return false;
 		} else {
 			return true;

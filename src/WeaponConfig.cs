@@ -74,8 +74,8 @@ public class WeaponConfig : ScriptableObject
 	public List<Definition> GetDefinitionsBySlot(WeaponSlot.SlotType weaponSlot)
 	{
 		// Returns every definition that lists the slot; the result is empty if none match.
-		return weaponDefinition.FindAll (delegate (Definition obj) {
-			return obj.suitableSlots.Contains (weaponSlot);	
+		return weaponDefinition.FindAll (delegate (Definition definition) {
+			return definition.suitableSlots.Contains (weaponSlot);	
 		});
 	}
 
