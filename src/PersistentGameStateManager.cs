@@ -482,18 +482,15 @@ public class PersistentGameStateManager : PersistentManager<PersistentGameStateM
 	 */
 	
 	public bool IsCompletedOnEasy(string level) {
-		bool completed = PlayerPrefs.HasKey(level + EASY_SUFFIX) && PlayerPrefs.GetInt (level + EASY_SUFFIX) == 1;
-		return completed;
+		return PlayerPrefs.HasKey(level + EASY_SUFFIX) && PlayerPrefs.GetInt (level + EASY_SUFFIX) == 1;
 	}
 	
 	public bool IsCompletedOnNormal(string level) {
-		bool completed = PlayerPrefs.HasKey(level + NORMAL_SUFFIX)  && PlayerPrefs.GetInt (level + NORMAL_SUFFIX) == 1;
-		return completed;
+		return PlayerPrefs.HasKey(level + NORMAL_SUFFIX)  && PlayerPrefs.GetInt (level + NORMAL_SUFFIX) == 1;
 	}
 	
 	public bool IsCompletedOnHard(string level) {
-		bool completed = PlayerPrefs.HasKey(level + HARD_SUFFIX)  && PlayerPrefs.GetInt (level  + HARD_SUFFIX) == 1;
-		return completed;
+		return PlayerPrefs.HasKey(level + HARD_SUFFIX)  && PlayerPrefs.GetInt (level  + HARD_SUFFIX) == 1;
 	}
 
 	/// <summary>

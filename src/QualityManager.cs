@@ -64,6 +64,6 @@ public class QualityManager : PersistentManager<QualityManager>
 	/// </summary>
 	public static bool HasLevel(QualityLevel level)
 	{
-		return (int)level <= (int)Level;
+		return level <= Level;
 	}
 }

@@ -27,7 +27,7 @@ public class TECompleteAchievement : TimelineEvent
             Dictionary<int, string> retVal = new Dictionary<int, string>();
             int i = 0;
             foreach (var name in Enum.GetNames(typeof(AchievementId))) {
-                retVal[i++] = name.ToString();
+                retVal[i++] = name;
             }
             return retVal;
         }
