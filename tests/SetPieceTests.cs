@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J21SetPieceTests
+public class SetPieceTests
 {
     GameObject frigate, tug, muzzle, hitFx;
     TiledLineRenderer line;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J20SoundTests
+public class SoundTests
 {
     AudioClip calm, battle, beep;
 

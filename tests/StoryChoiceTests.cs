@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static Scene9;
 
-public class J25StoryChoiceTests
+public class StoryChoiceTests
 {
 	TEShowChoices te;
 	SplinePath path;

@@ -76,7 +76,7 @@ static class Scene9
 	}
 }
 
-public class J22CutsceneSkipTests
+public class CutsceneSkipTests
 {
 	UISprite panel, sprite;
 	SkipCutsceneButton skip;

@@ -4,7 +4,7 @@ using Xunit;
 using static Scene9;
 using A = TEHUDVisibility.Action;
 
-public class J23HudCaptionTests
+public class HudCaptionTests
 {
 	TEHUDVisibility hud;
 	TEControlsSwitch controls;

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Scene9;
 
-public class J24DialogueTests
+public class DialogueTests
 {
 	TEShowDialogue te;
 	TimelineManager tm;
