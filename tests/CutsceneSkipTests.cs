@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
-using static Scene9;
+using static ScenePieces;
 using Conf = TimelineManager.TimelineConf;
 
-/// <summary>Scene pieces of the J22-J25 tests.</summary>
-static class Scene9
+/// <summary>Shared scene pieces.</summary>
+static class ScenePieces
 {
 	/// <summary>The first scene runs until the next level, then LV1 (built by build) is loaded.</summary>
 	public static void Level(System.Action build)

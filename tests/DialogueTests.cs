@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
-using static Scene9;
+using static ScenePieces;
 
 public class DialogueTests
 {

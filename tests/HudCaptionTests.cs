@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
-using static Scene9;
+using static ScenePieces;
 using A = TEHUDVisibility.Action;
 
 public class HudCaptionTests

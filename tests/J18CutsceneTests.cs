@@ -10,7 +10,7 @@ static class Cue
     {
         if (!Object.FindObjectOfType<NotificationManager>())
             new GameObject("Managers", typeof(CheckpointManager), typeof(NotificationManager));
-        return Scene9.Timeline(entries);
+        return ScenePieces.Timeline(entries);
     }
 
     public static T Add<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 using Xunit;
-using static Scene9;
+using static ScenePieces;
 
 public class StoryChoiceTests
 {
