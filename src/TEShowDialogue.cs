@@ -32,7 +32,7 @@ public class TEShowDialogue : TimelineEvent
 			_isRunning = false;
 		}
 
-		public IEnumerator CRTN(Dialogue dialogue)
+		public IEnumerator Play(Dialogue dialogue)
 		{
 			// The voice clips load in parallel; lines may start before loading ends.
 			_parent.StartCoroutine(dialogue.LoadVOCoroutine());
@@ -185,7 +185,7 @@ public class TEShowDialogue : TimelineEvent
 		{
 			PersistentManager<OptionsManager>.Instance.OptionChanged -= OptionChanged;
 		}
-		if ((bool)_voPlayer)
+		if (_voPlayer)
 		{
 			_voPlayer.Stop();
 		}
@@ -222,7 +222,7 @@ public class TEShowDialogue : TimelineEvent
 		if (actionId != -1)
 		{
 			_coroutine = new DialCoroutine(this);
-			StartCoroutine(_coroutine.CRTN(dialogueList[actionId]));
+			StartCoroutine(_coroutine.Play(dialogueList[actionId]));
 		}
 	}
 
@@ -240,19 +240,19 @@ public class TEShowDialogue : TimelineEvent
 	/// </summary>
 	public override float GetDuration(int actionId)
 	{
-		float num = 0f;
-		int num2 = 0;
+		float duration = 0f;
+		int elementIndex = 0;
 		Dialogue dialogue = dialogueList[actionId];
 		foreach (Dialogue.DialogueElement dialogueItem in dialogue.GetDialogueItems())
 		{
-			num += dialogue.GetDuration(dialogueItem) + GetItemDelay(dialogueItem);
-			if (IsNextCharacterDifferent(dialogue, dialogueItem, num2))
+			duration += dialogue.GetDuration(dialogueItem) + GetItemDelay(dialogueItem);
+			if (IsNextCharacterDifferent(dialogue, dialogueItem, elementIndex))
 			{
-				num += communicatorIcon.noiseShowTime;
+				duration += communicatorIcon.noiseShowTime;
 			}
-			num2++;
+			elementIndex++;
 		}
-		return num;
+		return duration;
 	}
 
 	public float GetItemDelay(Dialogue.DialogueElement item)
@@ -268,28 +268,28 @@ public class TEShowDialogue : TimelineEvent
 			dialogueLabel.text = string.Empty;
 			return;
 		}
-		float num = 0f;
-		int num2 = 0;
+		float time = 0f;
+		int elementIndex = 0;
 		foreach (Dialogue.DialogueElement dialogueItem in dialogue.GetDialogueItems())
 		{
-			num += dialogue.GetDuration(dialogueItem) + GetItemDelay(dialogueItem);
+			time += dialogue.GetDuration(dialogueItem) + GetItemDelay(dialogueItem);
 			// In the editor the line shows during its duration and the label is empty during its
 			// delay and the noise that follows it.
-			if (localTime <= num - GetItemDelay(dialogueItem))
+			if (localTime <= time - GetItemDelay(dialogueItem))
 			{
 				dialogueLabel.text = GetDialogueText(dialogueItem);
 				break;
 			}
-			if (IsNextCharacterDifferent(dialogue, dialogueItem, num2))
+			if (IsNextCharacterDifferent(dialogue, dialogueItem, elementIndex))
 			{
-				num += communicatorIcon.noiseShowTime;
+				time += communicatorIcon.noiseShowTime;
 			}
-			if (localTime <= num)
+			if (localTime <= time)
 			{
 				dialogueLabel.text = string.Empty;
 				break;
 			}
-			num2++;
+			elementIndex++;
 		}
 	}
 
@@ -310,14 +310,14 @@ public class TEShowDialogue : TimelineEvent
 	{
 		get
 		{
-			Dictionary<int, string> dictionary = new Dictionary<int, string>();
+			Dictionary<int, string> actions = new Dictionary<int, string>();
 			// Id -1 is "Stop All" and maps to no dialogue, so GetName must not be called with it.
-			dictionary[-1] = "Stop All";
+			actions[-1] = "Stop All";
 			for (int i = 0; i < dialogueList.Count; i++)
 			{
-				dictionary[i] = dialogueList[i].name;
+				actions[i] = dialogueList[i].name;
 			}
-			return dictionary;
+			return actions;
 		}
 	}
 
