@@ -39,8 +39,8 @@ public class TEShowChoices : TimelineEvent
 		_pathsToRefresh = new List<SplinePath>();
 		// Paths of every decision node are collected so they can re-read their nodes once a choice
 		// changes which branches apply.
-		DecisionNode[] array = FindObjectsOfType(typeof(DecisionNode)) as DecisionNode[];
-		foreach (DecisionNode decisionNode in array)
+		DecisionNode[] decisionNodes = FindObjectsOfType(typeof(DecisionNode)) as DecisionNode[];
+		foreach (DecisionNode decisionNode in decisionNodes)
 		{
 			_pathsToRefresh.Add(decisionNode.splinePath);
 		}
@@ -65,20 +65,20 @@ public class TEShowChoices : TimelineEvent
 	/// </summary>
 	private void CheckWarningNeed()
 	{
-		bool flag = false;
+		bool warningNeeded = false;
 		foreach (ChoiceButton button in buttons)
 		{
 			if (button.ChoiceDefinition != null && PersistentManager<GameStateManager>.Instance.IsChoiceTaken(button.ChoiceDefinition.choiceId))
 			{
-				flag = true;
+				warningNeeded = true;
 				break;
 			}
 		}
 		if (_fadingOut)
 		{
-			flag = false;
+			warningNeeded = false;
 		}
-		warningContainer.SetActive(flag);
+		warningContainer.SetActive(warningNeeded);
 	}
 
 	private void Update()
@@ -115,9 +115,9 @@ public class TEShowChoices : TimelineEvent
 		}
 		slider.gameObject.SetActive(false);
 		warningContainer.SetActive(false);
-		foreach (SplinePath item in _pathsToRefresh)
+		foreach (SplinePath path in _pathsToRefresh)
 		{
-			item.ReadNodes();
+			path.ReadNodes();
 		}
 	}
 
@@ -126,9 +126,9 @@ public class TEShowChoices : TimelineEvent
 		if (button.ButtonState == ChoiceButton.State.NORMAL)
 		{
 			_activeChoice = button.ChoiceDefinition;
-			foreach (ChoiceButton button2 in buttons)
+			foreach (ChoiceButton choiceButton in buttons)
 			{
-				button2.SetState(ChoiceButton.State.NORMAL);
+				choiceButton.SetState(ChoiceButton.State.NORMAL);
 			}
 			button.SetState(ChoiceButton.State.SELECTED);
 		}
@@ -141,9 +141,9 @@ public class TEShowChoices : TimelineEvent
 			else if (button.ButtonState == ChoiceButton.State.UNLOCKED)
 			{
 				_activeChoice = button.ChoiceDefinition;
-				foreach (ChoiceButton button3 in buttons)
+				foreach (ChoiceButton choiceButton in buttons)
 				{
-					button3.SetState(ChoiceButton.State.NORMAL);
+					choiceButton.SetState(ChoiceButton.State.NORMAL);
 				}
 				button.SetState(ChoiceButton.State.SELECTED);
 			}
@@ -219,13 +219,13 @@ public class TEShowChoices : TimelineEvent
 	{
 		get
 		{
-			Dictionary<int, string> dictionary = new Dictionary<int, string>();
+			Dictionary<int, string> actions = new Dictionary<int, string>();
 			List<string> groups = PersistentManager<GameStateManager>.Instance.choiceConfiguration.Groups;
 			for (int i = 0; i < groups.Count; i++)
 			{
-				dictionary[i] = groups[i];
+				actions[i] = groups[i];
 			}
-			return dictionary;
+			return actions;
 		}
 	}
 
