@@ -38,15 +38,15 @@ public class TEScriptedBeam : TimelineEvent
 	{
 		base.Awake();
 		_tlRenderer = GetComponent<TiledLineRenderer>();
-		Transform t = _transform.FindChild(MUZZLE);
-		if (t)
+		Transform muzzle = _transform.FindChild(MUZZLE);
+		if (muzzle)
 		{
-			_muzzle = t.gameObject;
+			_muzzle = muzzle.gameObject;
 		}
-		Transform t2 = _transform.FindChild(HITFX);
-		if (t2)
+		Transform hitFx = _transform.FindChild(HITFX);
+		if (hitFx)
 		{
-			_hitFx = t2.gameObject;
+			_hitFx = hitFx.gameObject;
 		}
 		if (destroPrefab)
 		{
@@ -73,7 +73,7 @@ public class TEScriptedBeam : TimelineEvent
 	/// </summary>
 	private void OnRegister(Notification note)
 	{
-		if ((bool)destroPrefab)
+		if (destroPrefab)
 		{
 			if (_destroInstance.activeInHierarchy)
 			{
@@ -97,22 +97,22 @@ public class TEScriptedBeam : TimelineEvent
 
 	protected void Reset()
 	{
-		if ((bool)destroPrefab)
+		if (destroPrefab)
 		{
 			// Before any checkpoint is registered _destroEnable is false, so the replacement
 			// starts hidden. A hit undone this way brings the hidden target back.
-			if (!_destroEnable && _destroInstance.activeSelf && (bool)whatToDestroy)
+			if (!_destroEnable && _destroInstance.activeSelf && whatToDestroy)
 			{
 				whatToDestroy.SetActive(true);
 			}
 			_destroInstance.SetActive(_destroEnable);
 		}
 		_tlRenderer.enabled = false;
-		if ((bool)_muzzle)
+		if (_muzzle)
 		{
 			_muzzle.SetActive(false);
 		}
-		if ((bool)_hitFx)
+		if (_hitFx)
 		{
 			_hitFx.SetActive(false);
 		}
@@ -122,11 +122,11 @@ public class TEScriptedBeam : TimelineEvent
 	public override void StartEvent(int actionId)
 	{
 		_tlRenderer.enabled = true;
-		if ((bool)_muzzle)
+		if (_muzzle)
 		{
 			_muzzle.SetActive(true);
 		}
-		if ((bool)_hitFx)
+		if (_hitFx)
 		{
 			// The hit effect is placed on the target at once; AnimateBeam keeps it there only
 			// while animateBeam is set.
@@ -143,11 +143,11 @@ public class TEScriptedBeam : TimelineEvent
 	private IEnumerator Explode()
 	{
 		yield return new WaitForSeconds(hitDuration);
-		if ((bool)explosionPrefab)
+		if (explosionPrefab)
 		{
 			ObjectPoolManager.CreatePooled(explosionPrefab, whatToDestroy.transform.position, whatToDestroy.transform.rotation);
 		}
-		if ((bool)destroPrefab)
+		if (destroPrefab)
 		{
 			_destroInstance.SetActive(true);
 			Transform destroTransform = _destroInstance.transform;
@@ -156,7 +156,7 @@ public class TEScriptedBeam : TimelineEvent
 			destroTransform.rotation = destructableTransform.rotation;
 		}
 		yield return new WaitForSeconds(hideAfter);
-		if ((bool)whatToDestroy)
+		if (whatToDestroy)
 		{
 			whatToDestroy.SetActive(false);
 		}
