@@ -60,13 +60,13 @@ public class TEShowMessage : TimelineEvent
 	{
 		get
 		{
-			Dictionary<int, string> dictionary = new Dictionary<int, string>();
+			Dictionary<int, string> actions = new Dictionary<int, string>();
 			for (int i = 0; i < messages.Count; i++)
 			{
 				// The timeline shows messageId, while the panel shows messageText.
-				dictionary[i] = messages[i].messageId;
+				actions[i] = messages[i].messageId;
 			}
-			return dictionary;
+			return actions;
 		}
 	}
 

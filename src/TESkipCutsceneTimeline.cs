@@ -24,9 +24,9 @@ public class TESkipCutsceneTimeline : TEShowSkipCutscene
         if( fsm != null ) {
             fsm.SendEvent( addidionalFsmEvent.Name );
         }
-        TimelineManager.Timeline tm = string.IsNullOrEmpty( subtimeline ) ? Manager<TimelineManager>.Instance.MainTimeline_Ref : Manager<TimelineManager>.Instance.GetSubTimeline( subtimeline );
+        TimelineManager.Timeline timeline = string.IsNullOrEmpty( subtimeline ) ? Manager<TimelineManager>.Instance.MainTimeline_Ref : Manager<TimelineManager>.Instance.GetSubTimeline( subtimeline );
         // Forced so events already started also get UpdateTo with their new local time.
-        tm.SetTime( moveToTime, true );
+        timeline.SetTime( moveToTime, true );
     }
 
     public override float GetDuration( int actionId ) {
