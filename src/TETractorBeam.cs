@@ -36,7 +36,7 @@ public class TETractorBeam : TimelineEvent
     }
 
     public override void StartEvent( int actionId ) {
-        if (actionId == 0) {
+        if (actionId == (int)Action.START) {
 	        foreach (ParticleSystem ps in _psystems) {
 	            ps.Play();
 	        }
