@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class J15CheckpointTests
+public class CheckpointTests
 {
     class Level
     {

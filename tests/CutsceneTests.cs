@@ -16,7 +16,7 @@ static class Cue
     public static T Add<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
 }
 
-public class J18CutsceneTests
+public class CutsceneTests
 {
     GameObject door, crate, ship, dock;
     Camera main, close;

@@ -3,7 +3,7 @@ using HutongGames.PlayMaker;
 using UnityEngine;
 using Xunit;
 
-public class J14ObjectivesTests
+public class ObjectivesTests
 {
     static ProtectObjective protect;
     static ObjectivePanel panel;

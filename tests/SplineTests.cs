@@ -3,7 +3,7 @@ using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 using Xunit;
 
-public class J19SplineTests
+public class SplineTests
 {
     static Vector3 X(float x, float z = 0f) { return new Vector3(x, 0, z); }
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class J17TimelineFsmTests
+public class TimelineFsmTests
 {
     [Fact]
     public void TimelineEventsMoveTheFsmOnToItsNextStates()

@@ -67,7 +67,7 @@ public class TLDefault2 : TimelineEvent
     public override void UpdateTo(int actionId, float localTime) { last = (actionId, localTime); }
 }
 
-public class J16TimelineTests
+public class TimelineTests
 {
     /// <summary>An FSM idle until the event "a{i}" enters the state of actions[i]; back to idle when
     /// it finishes.</summary>
