@@ -52,11 +52,11 @@ public class CheckpointTests
         }
         var obj = new GameObject("Objectives").AddComponent<TEObjective>();
         obj.objectives = new List<Objective> { l.protect };
-        l.patrol = TL.Chain("Patrol", 3);
+        l.patrol = TimelineParts.Chain("Patrol", 3);
         var fire = new GameObject("Fire").AddComponent<TEFireSubTimeline>();
-        l.tm = TL.Timeline(TL.At(obj, 0.2f), TL.At(fire, 0.3f), TL.At(cams, 0.5f, 1), TL.At(checkpoint, 1f), TL.At(cams, 2f, 0));
-        l.tm.subTimelines.Add(TL.Sub("Patrol", TL.At(TL.Send(l.patrol, "e1"), 0.4f), TL.At(TL.Send(l.patrol, "e2"), 1.5f)));
-        if (clearAction > 0) l.tm.timelineConf.Add(TL.At(checkpoint, 1.5f, clearAction));
+        l.tm = TimelineParts.Timeline(TimelineParts.At(obj, 0.2f), TimelineParts.At(fire, 0.3f), TimelineParts.At(cams, 0.5f, 1), TimelineParts.At(checkpoint, 1f), TimelineParts.At(cams, 2f, 0));
+        l.tm.subTimelines.Add(TimelineParts.Sub("Patrol", TimelineParts.At(TimelineParts.Send(l.patrol, "e1"), 0.4f), TimelineParts.At(TimelineParts.Send(l.patrol, "e2"), 1.5f)));
+        if (clearAction > 0) l.tm.timelineConf.Add(TimelineParts.At(checkpoint, 1.5f, clearAction));
     }
 
     static void Kill(Health h) { h.ApplyDamage(new Health.DamageInfo(1000f, Health.DamageType.BULLET)); }
@@ -71,7 +71,7 @@ public class CheckpointTests
     {
         Fresh.Start();
         clearAction = clear;
-        Engine.BuildScene(() => TL.Managers());
+        Engine.BuildScene(() => TimelineParts.Managers());
         Engine.AddLevel("LV1", BuildLevel);
         Load("LV1");
     }
@@ -110,7 +110,7 @@ public class CheckpointTests
         TEChangeCamera cams = null;
         Engine.BuildScene(() =>
         {
-            TL.Managers();
+            TimelineParts.Managers();
             new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
             var dot = new GameObject("Dot");
             dot.AddComponent<AimingDot>().dot = dot.AddComponent<UIWidget>();

@@ -42,7 +42,7 @@ public class ObjectivesTests
     {
         Fresh.Start();
         PlayMakerFSM fsm = null;
-        Engine.BuildScene(() => TL.Managers());
+        Engine.BuildScene(() => TimelineParts.Managers());
         Engine.AddLevel("LV1", () =>
         {
             Scene(1);
@@ -92,7 +92,7 @@ public class ObjectivesTests
     static void Begin(int kills = 0)
     {
         Fresh.Start();
-        Engine.BuildScene(() => { TL.Managers(); Scene(1); });
+        Engine.BuildScene(() => { TimelineParts.Managers(); Scene(1); });
         for (int i = 0; i < kills; i++) Kill(Ship(i));
         Engine.Frame();
     }
@@ -156,7 +156,7 @@ public class ObjectivesTests
         Begin();
         var te = new GameObject("Objectives").AddComponent<TEObjective>();
         te.objectives = new List<Objective> { protect };
-        Engine.BuildScene(() => TL.Timeline(TL.At(te, 0.1f, 0), TL.At(te, 0.5f, 1)));
+        Engine.BuildScene(() => TimelineParts.Timeline(TimelineParts.At(te, 0.1f, 0), TimelineParts.At(te, 0.5f, 1)));
         Engine.Run(0.3f);
         for (int i = 0; i < kills; i++) Kill(Ship(i));
         Engine.Run(0.3f);

@@ -10,13 +10,13 @@ public class TimelineFsmTests
         PlayMakerFSM fsm = null;
         Engine.BuildScene(() =>
         {
-            TL.Managers();
-            fsm = TL.Chain("Boss", 3);
+            TimelineParts.Managers();
+            fsm = TimelineParts.Chain("Boss", 3);
             var own = fsm.gameObject.AddComponent<TEFSMEvent>();   // no fsm set: the one on its object
             own.fsmEvent = "e1";
             var send = new GameObject("Send").AddComponent<TESendFSMEvent>();
             send.fsm = fsm;
-            TL.Timeline(TL.At(send, 1f, 1), TL.At(own, 0.5f));
+            TimelineParts.Timeline(TimelineParts.At(send, 1f, 1), TimelineParts.At(own, 0.5f));
         });
         Engine.Run(0.4f);
         Assert.Equal("s0", fsm.ActiveStateName);

@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 using Conf = TimelineManager.TimelineConf;
 
-/// <summary>Scene parts shared by the timeline, checkpoint and objective tests (J14-J17).</summary>
-public static class TL
+/// <summary>Scene parts shared by the objective, checkpoint and timeline tests.</summary>
+public static class TimelineParts
 {
     public static GameObject Managers()
     {
@@ -52,14 +52,14 @@ public static class TL
 }
 
 /// <summary>Records each start as "name:id" (a timeline entry that only reports).</summary>
-public class TLProbe : TimelineEvent
+public class StartRecorder : TimelineEvent
 {
     public static readonly List<string> Log = new List<string>();
     public override void StartEvent(int actionId) { Log.Add(name + ":" + actionId); }
 }
 
 /// <summary>Defaults to action 2 and keeps its last UpdateTo.</summary>
-public class TLDefault2 : TimelineEvent
+public class UpdateRecorder : TimelineEvent
 {
     public (int, float) last = (-1, -1f);
     public override int DefaultAction { get { return 2; } }
@@ -79,7 +79,7 @@ public class TimelineTests
         return fsm;
     }
 
-    static TLProbe P(string name) { return new GameObject(name).AddComponent<TLProbe>(); }
+    static StartRecorder P(string name) { return new GameObject(name).AddComponent<StartRecorder>(); }
 
     [Fact]
     public void MainTimelineFiresSortedEventsAndSubTimelinesPlayAndPause()
@@ -89,15 +89,15 @@ public class TimelineTests
         TimelineManager tm = null;
         Engine.BuildScene(() =>
         {
-            TL.Managers();
-            story = TL.Chain("Story", 4);
-            sub = TL.Chain("Sub", 3).AddGlobalTransition("back", "s0");
+            TimelineParts.Managers();
+            story = TimelineParts.Chain("Story", 4);
+            sub = TimelineParts.Chain("Sub", 3).AddGlobalTransition("back", "s0");
             var fire = new GameObject("fire").AddComponent<TEFireSubTimeline>();
-            tm = TL.Timeline(TL.At(TL.Send(story, "e3"), 3f), TL.At(TL.Send(story, "e1"), 1f), TL.At(fire, 1.5f), TL.At(TL.Send(story, "e2"), 2f));
+            tm = TimelineParts.Timeline(TimelineParts.At(TimelineParts.Send(story, "e3"), 3f), TimelineParts.At(TimelineParts.Send(story, "e1"), 1f), TimelineParts.At(fire, 1.5f), TimelineParts.At(TimelineParts.Send(story, "e2"), 2f));
             foreach (string name in new[] { "Ambush", "Escort" })
-                tm.subTimelines.Add(TL.Sub(name, TL.At(TL.Send(sub, "e2"), 1f), TL.At(TL.Send(sub, "e1"), 0.5f)));
+                tm.subTimelines.Add(TimelineParts.Sub(name, TimelineParts.At(TimelineParts.Send(sub, "e2"), 1f), TimelineParts.At(TimelineParts.Send(sub, "e1"), 0.5f)));
             driver = Driver(new PauseSubtimeline { subTimelineName = "Ambush" }, new PlaySubTimelineAction { subTimelineName = "Escort" },
-                new PauseTimeline(), new FireTimelineEvent { timelineEvent = TL.Send(sub, "back"), actionId = 0, repeat = false, delayRepetition = 0f });
+                new PauseTimeline(), new FireTimelineEvent { timelineEvent = TimelineParts.Send(sub, "back"), actionId = 0, repeat = false, delayRepetition = 0f });
         });
 
         Engine.Run(1.2f);
@@ -131,13 +131,13 @@ public class TimelineTests
     public void ASubTimelinePlayedAgainOrResetFiresItsEntriesFromTheStartAgain()
     {
         Fresh.Start();
-        TLProbe.Log.Clear();
+        StartRecorder.Log.Clear();
         PlayMakerFSM play = null, reset = null;
-        TLDefault2 later = null;
+        UpdateRecorder later = null;
         Engine.BuildScene(() =>
         {
-            TL.Managers();
-            TL.Timeline(TL.At(later = new GameObject("later").AddComponent<TLDefault2>(), 5f)).subTimelines.Add(TL.Sub("Escort", TL.At(P("b"), 0.5f), TL.At(P("a"), 0f)));
+            TimelineParts.Managers();
+            TimelineParts.Timeline(TimelineParts.At(later = new GameObject("later").AddComponent<UpdateRecorder>(), 5f)).subTimelines.Add(TimelineParts.Sub("Escort", TimelineParts.At(P("b"), 0.5f), TimelineParts.At(P("a"), 0f)));
             play = Driver(new PlaySubTimelineAction { subTimelineName = "Escort" });
             reset = Driver(new ResetSubtimeline { subTimelineName = "Escort" });
         });
@@ -149,7 +149,7 @@ public class TimelineTests
         Engine.Run(0.3f);
         reset.SendEvent("a0");
         Engine.Run(0.6f);
-        Assert.Equal(new[] { "a:0", "b:0", "a:0", "a:0", "b:0" }, TLProbe.Log);
+        Assert.Equal(new[] { "a:0", "b:0", "a:0", "a:0", "b:0" }, StartRecorder.Log);
         Assert.Equal("idle", play.ActiveStateName);
         Assert.Equal((2, 0f), later.last);
     }
@@ -158,18 +158,18 @@ public class TimelineTests
     public void FireTimelineEventRepeatsAfterTheDelayThenEveryLoop()
     {
         Fresh.Start();
-        TLProbe.Log.Clear();
+        StartRecorder.Log.Clear();
         PlayMakerFSM driver = null;
         Engine.BuildScene(() => driver = Driver(new FireTimelineEvent { timelineEvent = P("f"), actionId = 2, repeat = true, loopTime = 1f, delayRepetition = 0.5f }));
         Engine.Frame();
         driver.SendEvent("a0");
-        Assert.Equal(new[] { "f:2" }, TLProbe.Log);
+        Assert.Equal(new[] { "f:2" }, StartRecorder.Log);
         Engine.Run(1.45f);
-        Assert.Single(TLProbe.Log);
+        Assert.Single(StartRecorder.Log);
         Engine.Run(0.1f);
-        Assert.Equal(2, TLProbe.Log.Count);
+        Assert.Equal(2, StartRecorder.Log.Count);
         Engine.Run(1.05f);
-        Assert.Equal(3, TLProbe.Log.Count);
+        Assert.Equal(3, StartRecorder.Log.Count);
         Assert.Equal("a0", driver.ActiveStateName);
     }
 }
