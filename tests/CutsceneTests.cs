@@ -3,8 +3,8 @@ using Holoville.HOTween;
 using UnityEngine;
 using Xunit;
 
-// Shared by the J18-J21 tests.
-static class Cue
+// Shared by the cutscene, spline, sound and set-piece tests.
+static class CutsceneParts
 {
     public static TimelineManager Timeline(params (TimelineEvent te, float at, int action)[] entries)
     {
@@ -29,9 +29,9 @@ public class CutsceneTests
     {
         Engine.BuildScene(() =>
         {
-            var dot = Cue.Add<UIWidget>("Dot");
+            var dot = CutsceneParts.Add<UIWidget>("Dot");
             dot.gameObject.AddComponent<AimingDot>().dot = dot;
-            main = Cue.Add<Camera>("Main Camera");
+            main = CutsceneParts.Add<Camera>("Main Camera");
             close = new GameObject("Close", typeof(Camera), typeof(AudioListener)).GetComponent<Camera>();
             main.tag = close.tag = "MainCamera";
             var cams = main.gameObject.AddComponent<TEChangeCamera>();
@@ -40,32 +40,32 @@ public class CutsceneTests
             (look.lookTarget = new GameObject("Target").transform).position = new Vector3(100, 0, 0);
             look.autoStart = false;
 
-            var act = Cue.Add<TEActivateGameObject>("Act");
+            var act = CutsceneParts.Add<TEActivateGameObject>("Act");
             (act.targets, act.deactivateOnStart) = (new List<GameObject> { (door = new GameObject("Door")) }, true);
             (dock = new GameObject("Dock")).transform.position = new Vector3(0, 0, 50);
             var reparent = (ship = new GameObject("Ship")).AddComponent<TEChangeParent>();
             reparent.newParent = dock.transform;
-            var spin = Cue.Add<TERotate>("Rotor");
+            var spin = CutsceneParts.Add<TERotate>("Rotor");
             (spin.amount, rotor) = (new Vector3(0, 90, 0), spin.transform);
             rotor.localRotation = Quaternion.Euler(30, 0, 0);
-            var shake = Cue.Add<TEShake>("Shaker");
+            var shake = CutsceneParts.Add<TEShake>("Shaker");
             (shake.amount, shaker) = (Vector3.one, shake.transform);
 
-            fade = Cue.Add<UIWidget>("Fade");
-            var interp = Cue.Add<TEInterpolate>("Interp");
+            fade = CutsceneParts.Add<UIWidget>("Fade");
+            var interp = CutsceneParts.Add<TEInterpolate>("Interp");
             interp.targets = new List<TEInterpolate.Config> { new TEInterpolate.Config { target = fade, property = "alpha", startValue = 1, endValue = 0, duration = 1 } };
-            var hot = Cue.Add<HOTweenComponent>("Hot");
+            var hot = CutsceneParts.Add<HOTweenComponent>("Hot");
             hot.tweenDatas.Add(new HOTweenManager.HOTweenData { target = ship.transform, propertyName = "localScale", endValue = new Vector3(2, 2, 2), duration = 1, easeType = EaseType.Linear, paused = true });
             var tween = hot.gameObject.AddComponent<TEHotween>();
             tween.hotweenComponent = hot;
-            (anim = Cue.Add<Animation>("Anim")).playAutomatically = false;
+            (anim = CutsceneParts.Add<Animation>("Anim")).playAutomatically = false;
             anim.AddClip("idle", 5f);
             anim.AddClip("open", 5f);
             var play = anim.gameObject.AddComponent<TEPlayAnimation>();
-            var clean = Cue.Add<TECleanup>("Clean");
+            var clean = CutsceneParts.Add<TECleanup>("Clean");
             clean.toDestroy = new List<GameObject> { (crate = new GameObject("Crate")) };
 
-            var tm = Cue.Timeline((act, 0.5f, 0), (cams, 0.5f, 1), (reparent, 0.5f, 0), (look, 0.5f, 0), (spin, 0.5f, 0),
+            var tm = CutsceneParts.Timeline((act, 0.5f, 0), (cams, 0.5f, 1), (reparent, 0.5f, 0), (look, 0.5f, 0), (spin, 0.5f, 0),
                 (shake, 0.5f, 0), (interp, 0.5f, 0), (tween, 0.5f, 0), (play, 0.5f, 1), (clean, 0.5f, 0), (shake, 1f, 1));
             (tm.forceStartTime, tm.startTime) = (startAt >= 0f, startAt);
         });
@@ -125,10 +125,10 @@ public class CutsceneTests
         TELookAt look = null;
         Engine.BuildScene(() =>
         {
-            go = (door = Cue.Add<Animation>("Door")).gameObject;
+            go = (door = CutsceneParts.Add<Animation>("Door")).gameObject;
             door.AddClip("open", 4f);
             hull = go.AddComponent<MeshRenderer>();
-            (light = Cue.Add<MeshRenderer>("Light")).transform.parent = door.transform;
+            (light = CutsceneParts.Add<MeshRenderer>("Light")).transform.parent = door.transform;
             go.AddComponent<ActivateObject>().target = hatch;
             go.AddComponent<EnableComponents>().behaviours = new List<MonoBehaviour> { (look = go.AddComponent<TELookAt>()) };
             (fsm = go.AddComponent<PlayMakerFSM>()).AddState("Idle")

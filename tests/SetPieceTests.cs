@@ -21,7 +21,7 @@ public class SetPieceTests
         (launcher.misslePrefab, launcher.infiniteAmmo, launcher.tailTransforms) = (missile, true, new Transform[0]);
         var ship = new GameObject("Ship", typeof(Health), typeof(Energy), typeof(VelocityMeter), typeof(SimpleAimController));
         ship.tag = "Player";
-        slot = Cue.Add<WeaponSlot>("Main");
+        slot = CutsceneParts.Add<WeaponSlot>("Main");
         slot.transform.parent = ship.transform;
         slot.weaponPrefab = launcher.gameObject;
     }
@@ -29,7 +29,7 @@ public class SetPieceTests
     // A beam from the origin to a frigate, seen from above, and a tractor beam.
     void Beams()
     {
-        var cam = Cue.Add<Camera>("Main Camera");
+        var cam = CutsceneParts.Add<Camera>("Main Camera");
         cam.tag = "MainCamera";
         cam.transform.position = new Vector3(0, 10, 0);
         (frigate = new GameObject("Frigate", typeof(BoxCollider), typeof(AimAhead))).transform.position = new Vector3(0, 0, 10);
@@ -44,9 +44,9 @@ public class SetPieceTests
         (beam.hitDuration, beam.hideAfter, beam.animateBeam) = (1f, 0.5f, true);
 
         (tug = new GameObject("Tug")).transform.position = new Vector3(5, 5, 5);
-        (tractor = Cue.Add<TETractorBeam>("Tractor"))._target = tug;
+        (tractor = CutsceneParts.Add<TETractorBeam>("Tractor"))._target = tug;
         tractor.gameObject.AddComponent<SoundPlayer>().sounds = new[] { AudioClip.Create("hum", 2f) };
-        var rays = Cue.Add<ParticleSystem>("Rays");
+        var rays = CutsceneParts.Add<ParticleSystem>("Rays");
         (rays.playOnAwake, rays.transform.parent) = (false, tractor.transform);
     }
 
@@ -60,11 +60,11 @@ public class SetPieceTests
         {
             Ship();
             Beams();
-            var shoot = Cue.Add<TEShootAt>("ShootAt");
+            var shoot = CutsceneParts.Add<TEShootAt>("ShootAt");
             shoot.target = frigate.GetComponent<AimAhead>();
-            var spawn = Cue.Add<TESpawnPlayerRocket>("Rail");
+            var spawn = CutsceneParts.Add<TESpawnPlayerRocket>("Rail");
             (spawn.weaponSlot, rail) = (slot, spawn.transform);
-            Cue.Timeline((beam, 0.5f, 0), (tractor, 0.5f, 0), (spawn, 0.5f, 0), (shoot, 0.5f, 0), (tractor, 1f, 1), (shoot, 1f, 1));
+            CutsceneParts.Timeline((beam, 0.5f, 0), (tractor, 0.5f, 0), (spawn, 0.5f, 0), (shoot, 0.5f, 0), (tractor, 1f, 1), (shoot, 1f, 1));
         });
         Engine.Run(0.45f);
         Assert.False(line.enabled || muzzle.activeSelf || hitFx.activeSelf || tractor.transform.parent || Live("Missile") || Live("Wreck").activeSelf);

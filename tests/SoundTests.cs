@@ -10,7 +10,7 @@ public class SoundTests
 
     static T Player<T>(params AudioClip[] sounds) where T : SoundPlayer
     {
-        T p = Cue.Add<T>("Player");
+        T p = CutsceneParts.Add<T>("Player");
         p.sounds = sounds;
         return p;
     }
@@ -26,14 +26,14 @@ public class SoundTests
         Engine.BuildScene(() =>
         {
             music = Player<Music>();
-            var fade = Cue.Add<TEPlayMusic>("MusicCue");
+            var fade = CutsceneParts.Add<TEPlayMusic>("MusicCue");
             (fade.clip, fade.crossfade, fade.crossfadeTime) = (battle, true, 2f);
             var cue = (alarm = Player<SoundPlayer>(beep)).gameObject.AddComponent<TEPlaySound>();
-            (sparks = Cue.Add<ParticleSystem>("Sparks")).playOnAwake = false;
+            (sparks = CutsceneParts.Add<ParticleSystem>("Sparks")).playOnAwake = false;
             var burst = sparks.gameObject.AddComponent<TEPlayParticle>();
             burst.burstCount = 30;
-            var silent = Cue.Add<TEPlaySound>("NoSounds");
-            Cue.Timeline((fade, 0.5f, 0), (cue, 0.5f, 0), (silent, 0.6f, 0), (burst, 1f, (int)TEPlayParticle.Action.BURST));
+            var silent = CutsceneParts.Add<TEPlaySound>("NoSounds");
+            CutsceneParts.Timeline((fade, 0.5f, 0), (cue, 0.5f, 0), (silent, 0.6f, 0), (burst, 1f, (int)TEPlayParticle.Action.BURST));
         });
         music.PlayLoop(calm);
         music.Audio.mute = true;
@@ -65,7 +65,7 @@ public class SoundTests
             music = Player<Music>();
             hum = Player<SoundPlayer>();
             gun = Player<SoundPlayer>(beep);
-            (fsm = Cue.Add<PlayMakerFSM>("Fsm")).AddState("Idle")
+            (fsm = CutsceneParts.Add<PlayMakerFSM>("Fsm")).AddState("Idle")
                .AddState("Music", new PlayMusic { clip = calm })
                .AddState("Hum", new SoundPlayerPlayLoop { soundPlayer = hum, audioClip = calm }, new SundPlayerPlay { soundPlayer = gun })
                .AddState("Fade", new CrossfadeAudio { soundPlayer = hum, fadeTime = 1f, toClip = battle })

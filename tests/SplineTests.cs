@@ -14,21 +14,21 @@ public class SplineTests
         SplineNode prev = null;
         foreach (Vector3 p in points)
         {
-            var node = Cue.Add<SplineNode>("Node");
+            var node = CutsceneParts.Add<SplineNode>("Node");
             node.transform.parent = root.transform;
             node.transform.position = p;
             node.duration = 1f;
             if (node.previous = prev) prev.next = node;
             prev = node;
         }
-        var path = Cue.Add<SplinePath>("Path");
+        var path = CutsceneParts.Add<SplinePath>("Path");
         path.splineRoot = root;
         return path;
     }
 
     static SplinePathFollower Follower(SplinePath path)
     {
-        var f = Cue.Add<SplinePathFollower>("Ship");
+        var f = CutsceneParts.Add<SplinePathFollower>("Ship");
         f.gameObject.AddComponent<EndCatcher>();
         (f.splinePath, f.onEndMessage) = (path, "OnPathEnd");
         return f;
@@ -97,7 +97,7 @@ public class SplineTests
         {
             var te = (ship = Follower(Path(X(0, 5), X(0, 10)))).gameObject.AddComponent<TEFollowSpline>();
             te.splinePaths = new List<SplinePath> { Path(X(0), X(10), X(20)) };
-            TimelineManager tm = Cue.Timeline((te, 0.5f, 2));
+            TimelineManager tm = CutsceneParts.Timeline((te, 0.5f, 2));
             (tm.forceStartTime, tm.startTime) = (startTime > 0f, startTime);
         });
         Engine.Frame();
@@ -121,7 +121,7 @@ public class SplineTests
         {
             ship = Follower(a = Path(X(0), X(10)));
             b = Path(X(0), X(0, 10), X(0, 20));
-            (fsm = Cue.Add<PlayMakerFSM>("Fsm")).AddState("Idle")
+            (fsm = CutsceneParts.Add<PlayMakerFSM>("Fsm")).AddState("Idle")
                .AddState("Into", new InterpolateIntoSpline { splinePath = b, follower = ship })
                .AddState("Follow", new FollowSplineAction { splinePathFollower = ship, splinePath = a })
                .AddState("End", new MoveSplineToEndAction { splinePathFollowerToMove = ship })
