@@ -54,7 +54,7 @@ public class TEPlayAnimation : TimelineEvent
 
             // Added after the clips so it is listed last; its key matches DEFAULT_PLAY and
             // DefaultAction.
-            actions[-1] = "Play default clip";
+            actions[DEFAULT_PLAY] = "Play default clip";
 
             return actions;
         }
@@ -62,7 +62,7 @@ public class TEPlayAnimation : TimelineEvent
 
 	public override int DefaultAction {
 		get {
-			return -1;
+			return DEFAULT_PLAY;
 		}
 	}
 	

@@ -22,7 +22,7 @@ public class TEShake : TimelineEvent
 	public override void StartEvent(int actionId)
 	{
 		// Any id other than 0 stops the shake.
-		if (actionId == 0)
+		if (actionId == (int)Action.START)
 		{
 			_shaking = true;
 			StartCoroutine(ShakeCrt());
@@ -71,8 +71,8 @@ public class TEShake : TimelineEvent
 		{
 			return new Dictionary<int, string>
 			{
-				{ 0, "Start Shake" },
-				{ 1, "Stop Shake" }
+				{ (int)Action.START, "Start Shake" },
+				{ (int)Action.STOP, "Stop Shake" }
 			};
 		}
 	}
