@@ -15,10 +15,10 @@ public class GameObjectsAreNull : FsmStateAction
 	public override void OnEnter()
 	{
 		int numberNull = 0;
-		foreach (GameObject obj in gameObjects)
+		foreach (GameObject go in gameObjects)
 		{
 			// Unity's overloaded == also treats destroyed objects as null here.
-			if (obj == null)
+			if (go == null)
 				numberNull++;
 		}
 		// With minCount 0 areNull is always sent, even for an empty array.

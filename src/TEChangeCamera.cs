@@ -140,7 +140,7 @@ public class TEChangeCamera : TimelineEvent, ISavable {
     public void Save(ISaveManager context)
     {
         // Saves nothing when the current camera is not in the list.
-        int idx = cameraList.FindIndex(obj => obj == _currentCamera);
+        int idx = cameraList.FindIndex(cam => cam == _currentCamera);
 
         if (idx >= 0)
             context.SetValue(Guid(), idx);

@@ -40,12 +40,12 @@ public class TESendFSMEvent : TimelineEvent
 	{
 		get
 		{
-			Dictionary<int, string> dictionary = new Dictionary<int, string>();
+			Dictionary<int, string> actions = new Dictionary<int, string>();
 			for (int i = 0; i < fsm.FsmEvents.Length; i++)
 			{
-				dictionary[i] = fsm.FsmEvents[i].Name;
+				actions[i] = fsm.FsmEvents[i].Name;
 			}
-			return dictionary;
+			return actions;
 		}
 	}
 

@@ -37,11 +37,11 @@ public abstract class TargetObjective : Objective
 		// Find Health objects to observe for deaths
 		_targets = new List<Health>();
 		
-		GameObject[] objs = GameObject.FindGameObjectsWithTag(targetTag);
+		GameObject[] tagged = GameObject.FindGameObjectsWithTag(targetTag);
 		
-		foreach (GameObject obj in objs)
+		foreach (GameObject target in tagged)
 		{
-			Health h = obj.GetComponent<Health>();
+			Health h = target.GetComponent<Health>();
 			
 			if (h)
 			{

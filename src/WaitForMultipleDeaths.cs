@@ -30,11 +30,11 @@ public class WaitForMultipleDeaths : FsmStateAction
 		
 		_healths = new List<Health>();
 		
-		foreach (FsmGameObject obj in parents)
+		foreach (FsmGameObject parent in parents)
 		{
 			// Collects Health from each parent and all its children; null entries are skipped.
-			if (obj.Value != null)
-				_healths.AddRange(obj.Value.GetComponentsInChildren<Health>());
+			if (parent.Value != null)
+				_healths.AddRange(parent.Value.GetComponentsInChildren<Health>());
 		}
 					
 		foreach (Health h in _healths)

@@ -50,11 +50,11 @@ public class CheckpointTests
             var c = new GameObject("Ship" + i) { tag = "Convoy" };
             l.convoy.Add(c.AddComponent<Health>());
         }
-        var obj = new GameObject("Objectives").AddComponent<TEObjective>();
-        obj.objectives = new List<Objective> { l.protect };
+        var goals = new GameObject("Objectives").AddComponent<TEObjective>();
+        goals.objectives = new List<Objective> { l.protect };
         l.patrol = TimelineParts.Chain("Patrol", 3);
         var fire = new GameObject("Fire").AddComponent<TEFireSubTimeline>();
-        l.tm = TimelineParts.Timeline(TimelineParts.At(obj, 0.2f), TimelineParts.At(fire, 0.3f), TimelineParts.At(cams, 0.5f, 1), TimelineParts.At(checkpoint, 1f), TimelineParts.At(cams, 2f, 0));
+        l.tm = TimelineParts.Timeline(TimelineParts.At(goals, 0.2f), TimelineParts.At(fire, 0.3f), TimelineParts.At(cams, 0.5f, 1), TimelineParts.At(checkpoint, 1f), TimelineParts.At(cams, 2f, 0));
         l.tm.subTimelines.Add(TimelineParts.Sub("Patrol", TimelineParts.At(TimelineParts.Send(l.patrol, "e1"), 0.4f), TimelineParts.At(TimelineParts.Send(l.patrol, "e2"), 1.5f)));
         if (clearAction > 0) l.tm.timelineConf.Add(TimelineParts.At(checkpoint, 1.5f, clearAction));
     }
