@@ -59,7 +59,7 @@ public class TEShake : TimelineEvent
 		{
 			// Offsets raw quaternion components by up to 0.2 × amount per axis; with amount.x = 1
 			// the x component moves by at most ±0.2.
-			_transform.localRotation = new Quaternion(startRotation.x + Random.Range(0f - amount.x, amount.x) * 0.2f, startRotation.y + Random.Range(0f - amount.y, amount.y) * 0.2f, startRotation.z + Random.Range(0f - amount.z, amount.z) * 0.2f, startRotation.w);
+			_transform.localRotation = new Quaternion(startRotation.x + Random.Range(-amount.x, amount.x) * 0.2f, startRotation.y + Random.Range(-amount.y, amount.y) * 0.2f, startRotation.z + Random.Range(-amount.z, amount.z) * 0.2f, startRotation.w);
 			yield return null;
 		}
 		_transform.localRotation = startRotation;
